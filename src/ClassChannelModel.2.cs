@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Agilent.WelvoTix.Generic.Fading;
 using Agilent.WelvoTix.Apps.Fading.MimoChannelModel;
 
 

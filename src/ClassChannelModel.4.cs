@@ -1,11 +1,7 @@
 using System;
-using Agilent.WelvoTix.House;
 using Agilent.WelvoTix.Apps.Fading.MimoChannelModel;
 
 
-using Agilent.WelvoTix.PXB.EE.IControl;
-using Agilent.WelvoTix.SigGenAdvanced.E7513A;
-using Agilent.WelvoTix.Utility;
 
 namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 {

@@ -4,7 +4,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
     /// LTE-specific channel model. It fills in default antenna arrays and builds the per-path
     /// output model from antenna correlation, power imbalance and antenna gain results.
     /// </summary>
-    public class ClassLTEChannelModel : ClassChannelModel
+    public partial class ClassLTEChannelModel : ClassChannelModel
     {
         #region Constructors
         public ClassLTEChannelModel() { }

@@ -71,8 +71,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             double[] AverageAoD = new double[] { 18.11, 9.8, 15.31, 22.78, 21.75, 25.7 };
             double[] AverageAoA = new double[] { 147.34, 92.27, 51.16, 21.57, 123.34, 94.92 };
 
-            InputEmulator_Copy.PASTx = PowerAngularSpectrum.Single;
-            InputEmulator_Copy.PASRx = PowerAngularSpectrum.Single;//temporal setting
+            InputEmulator_Copy.PASTx = PowerAngularSpectrum.Laplacian;
+            InputEmulator_Copy.PASRx = PowerAngularSpectrum.Laplacian;//temporal setting
 
             // Channel objects are built only when none exist; an existing Channels array is reused
             // and must already be sized [Rx, Tx], with each path's imbalance and correlation

@@ -176,7 +176,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 			// the caller set them.
 			if((InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.Low) || (InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.Medium) || (InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.High) || (InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.Beamforming_MIMO))
 			{
-				InputEmulator_Copy.PASTx = InputEmulator_Copy.PASRx = PowerAngularSpectrum.Gauss;
+				InputEmulator_Copy.PASTx = InputEmulator_Copy.PASRx = PowerAngularSpectrum.Gaussian;
 			}
 
 

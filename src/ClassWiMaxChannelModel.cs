@@ -1,7 +1,4 @@
 using Agilent;
-using Agilent.CommonUtilities;
-using Agilent.WelvoTix.Apps.Fading.ModelInterface;
-using Agilent.WelvoTix.Apps.Fading.Common;
 using System;
 using System.Xml.Schema;
 

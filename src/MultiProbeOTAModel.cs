@@ -730,9 +730,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
             ldProbePosition = new double[lColumNum];
 
-            // Only UniformFourDirections has probe angles solved by the optimizer. Every other
+            // Only AutoOptimizedSingleCluster has probe angles solved by the optimizer. Every other
             // position type uses the positions already stored on the probes.
-            if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennaPositionType == MIMOOTAMultipleProbeAntennaPositionType.UniformFourDirections)
+            if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennaPositionType == MIMOOTAMultipleProbeAntennaPositionType.AutoOptimizedSingleCluster)
             {
                 boprobeType = false;
             }
@@ -875,7 +875,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             {
                 OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPolarizationDirection
                     = MIMOOTAMultipleProbeAntennaPolarizationDirection.Vertical;
-                if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennaPositionType == MIMOOTAMultipleProbeAntennaPositionType.UniformFourDirections)
+                if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennaPositionType == MIMOOTAMultipleProbeAntennaPositionType.AutoOptimizedSingleCluster)
                 {
                     // Positions are centred on 0 degrees using the solved step s. For example,
                     // with 4 positions the offsets (1 - 4) / 2 = -1.5 give -1.5s, -0.5s, 0.5s and
@@ -910,7 +910,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                          = MIMOOTAMultipleProbeAntennaPolarizationDirection.Horizontal;
 
                     if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennaPositionType  
-                        == MIMOOTAMultipleProbeAntennaPositionType.UniformFourDirections)
+                        == MIMOOTAMultipleProbeAntennaPositionType.AutoOptimizedSingleCluster)
                     {
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i + lColumNum].ProbeAntennaPosition
                              = ldOptimalestResult[0, 3] * ((double)i + (1 - lColumNum) / 2.0);
