@@ -189,6 +189,24 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     break;
                     #endregion
 
+                case ChannelFadingModel.TGn:
+                    #region TGN STORY
+                    if ((InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern != TgnAntennaPattern.Uncorrelated) &&
+                    (InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern != TgnAntennaPattern.Uncorrelated))
+                    {
+                        NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                        LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                    }
+                    else
+                    {
+                        NLOSCorrelation = UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                        LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                    }
+                    MIMOAntennaGainAverage = MIMOAntennaGainCalculation(InputEmulator_Copy, NLOSPowerImbalance, LOSPowerImbalance, out ChannelGain);
+
+                    break;
+                    #endregion
+
 		        case ChannelFadingModel.MobileWiMax:
                     #region MOBILEWIMAX STORY
 
@@ -198,7 +216,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
                         // For MobileWiMax, None and DVB the reference pass always uses the
                         // Uncorrelated LOS routine, even when both patterns are correlated. Only
-                        // LTE uses LOSPowerImbalanceCalculation here.
+                        // LTE and TGn use LOSPowerImbalanceCalculation here.
                         LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                     }
                     else
@@ -307,6 +325,31 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                 break;
                                 #endregion
 
+                            case ChannelFadingModel.TGn:
+                                #region TGN STORY
+                                if ((InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern != TgnAntennaPattern.Uncorrelated) &&
+                                (InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern != TgnAntennaPattern.Uncorrelated))
+                                {
+                                    NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                                    LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                }
+                                else
+                                {
+                                    NLOSCorrelation = UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                                    LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                }
+                                MIMOAntennaGain[n] = MIMOAntennaGainCalculation(InputEmulator_Copy, NLOSPowerImbalance, LOSPowerImbalance, out ChannelGain);
+                                for (int x = 0; x < LinkNumber; x++)
+                                {
+                                    for (int y = 0; y < PathLength; y++)
+                                    {
+                                        NLOSPowerImbalanceSearch[x, y, n] = NLOSPowerImbalance[y, x];
+                                        LOSPowerImbalanceSearch[x, y, n] = LOSPowerImbalance[y, x];
+                                    }
+                                }
+                                break;
+                                #endregion
+
                             case ChannelFadingModel.MobileWiMax:
                                 #region MOBILEWIMAX STORY
 
@@ -393,7 +436,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     break;
 
                 // In Tx rotation the correlated branch uses LOSPowerImbalanceCalculation for every
-                // model. In Rx rotation and in the reference pass, only LTE does this.
+                // model. In Rx rotation and in the reference pass, only LTE and TGn do this.
                 case MIMOOTAAntennaRotationMode.TxRotation:
 
                     for (int n = 0; n < tempInputEmulator.AntennaConfiguration.AntennaRotationSearchNum; n++)
@@ -407,6 +450,31 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                 #region LTE STORY
                                 if ((InputEmulator_Copy.AntennaConfiguration.LteRxAntennaPattern != LteAntennaPattern.Uncorrelated) &&
                                 (InputEmulator_Copy.AntennaConfiguration.LteTxAntennaPattern != LteAntennaPattern.Uncorrelated))
+                                {
+                                    NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                                    LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                }
+                                else
+                                {
+                                    NLOSCorrelation = UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                                    LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                }
+                                MIMOAntennaGain[n] = MIMOAntennaGainCalculation(InputEmulator_Copy, NLOSPowerImbalance, LOSPowerImbalance, out ChannelGain);
+                                for (int x = 0; x < LinkNumber; x++)
+                                {
+                                    for (int y = 0; y < PathLength; y++)
+                                    {
+                                        NLOSPowerImbalanceSearch[x, y, n] = NLOSPowerImbalance[y, x];
+                                        LOSPowerImbalanceSearch[x, y, n] = LOSPowerImbalance[y, x];
+                                    }
+                                }
+                                break;
+                                #endregion
+
+                            case ChannelFadingModel.TGn:
+                                #region TGN STORY
+                                if ((InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern != TgnAntennaPattern.Uncorrelated) &&
+                                (InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern != TgnAntennaPattern.Uncorrelated))
                                 {
                                     NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
                                     LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
@@ -796,6 +864,100 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     {
                         // Both sides are Uncorrelated, so the full matrix is the identity for
                         // every path.
+                        for (int x = 0; x < PathLength; x++)
+                        {
+                            for (int i = 0; i < NumberofTx*NumberofRx; i++)
+                            {
+                                for (int j = 0; j < NumberofTx*NumberofRx; j++)
+                                {
+                                    if (i == j)
+                                    {
+                                        PathCorrelation[x][i, j] = new Complex(1, 0);
+                                    }
+                                    else
+                                    {
+                                        PathCorrelation[x][i, j] = new Complex(0, 0);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                     break;
+                    #endregion
+
+                case ChannelFadingModel.TGn:
+                    #region TGN STORY
+
+                    if (((InputEmulator.AntennaConfiguration.TgnTxAntennaPattern == TgnAntennaPattern.Uncorrelated) && (InputEmulator.AntennaConfiguration.TgnRxAntennaPattern != TgnAntennaPattern.Uncorrelated)))
+                    {
+                        this.InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern = TgnAntennaPattern.OmniDirectional;
+                        PathCorrelation_TMP = NLOSCorrelationCalculation(tmpInputEmulator, out NLOSPowerImbalance);
+                        this.InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern = TgnAntennaPattern.Uncorrelated;
+
+                        for (int x = 0; x < PathLength; x++)
+                        {
+                            for (int i = 0; i < NumberofRx; i++)
+                            {
+                                for (int j = 0; j < NumberofRx; j++)
+                                {
+                                    Correlation_Rx[i, j] = PathCorrelation_TMP[x][i, j];
+                                }
+                            }
+
+                            for (int i = 0; i < NumberofTx; i++)
+                            {
+                                for (int j = 0; j < NumberofTx; j++)
+                                {
+                                    if (i == j)
+                                    {
+                                        Correlation_Tx[i, j] = new Complex(1, 0);
+                                    }
+                                    else
+                                    {
+                                        Correlation_Tx[i, j] = new Complex(0, 0);
+                                    }
+                                }
+                            }
+                            PathCorrelation[x] = KroneckerProduct(Correlation_Tx, Correlation_Rx);
+                        }
+                        
+                    }
+                    else if (((InputEmulator.AntennaConfiguration.TgnTxAntennaPattern != TgnAntennaPattern.Uncorrelated) && (InputEmulator.AntennaConfiguration.TgnRxAntennaPattern == TgnAntennaPattern.Uncorrelated)))
+                    {
+                        this.InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern = TgnAntennaPattern.OmniDirectional;
+                        PathCorrelation_TMP = NLOSCorrelationCalculation(tmpInputEmulator, out NLOSPowerImbalance);
+                        this.InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern = TgnAntennaPattern.Uncorrelated;
+
+                        for (int x = 0; x < PathLength; x++)
+                        {
+                            for (int i = 0; i < NumberofTx; i++)
+                            {
+                                for (int j = 0; j < NumberofTx; j++)
+                                {
+                                    Correlation_Tx[i, j] = PathCorrelation_TMP[x][i * NumberofRx, j * NumberofRx];
+                                }
+                            }
+
+                            for (int i = 0; i < NumberofRx; i++)
+                            {
+                                for (int j = 0; j < NumberofRx; j++)
+                                {
+                                    if (i == j)
+                                    {
+                                        Correlation_Rx[i, j] = new Complex(1, 0);
+                                    }
+                                    else
+                                    {
+                                        Correlation_Rx[i, j] = new Complex(0, 0);
+                                    }
+                                }
+                            }
+                            PathCorrelation[x] = KroneckerProduct(Correlation_Tx, Correlation_Rx);
+                        }
+                        
+                    }
+                    else
+                    {
                         for (int x = 0; x < PathLength; x++)
                         {
                             for (int i = 0; i < NumberofTx*NumberofRx; i++)

@@ -52,6 +52,32 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         }
                     }
                     break;
+                case ChannelFadingModel.TGn:
+                    if (InputEmulator.AntennaConfiguration.TgnTxAntennaPattern == TgnAntennaPattern.Uncorrelated
+                        && InputEmulator.AntennaConfiguration.TgnRxAntennaPattern != TgnAntennaPattern.Uncorrelated)
+                    {
+                        InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern = TgnAntennaPattern.OmniDirectional;
+                        LOSPowerImbalance = LOSPowerImbalanceCalculation(_InputEmulator, out PhaseShift);
+                        InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern = TgnAntennaPattern.Uncorrelated;
+                    }
+                    else if (InputEmulator.AntennaConfiguration.TgnTxAntennaPattern != TgnAntennaPattern.Uncorrelated
+                        && InputEmulator.AntennaConfiguration.TgnRxAntennaPattern == TgnAntennaPattern.Uncorrelated)
+                    {
+                        InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern = TgnAntennaPattern.OmniDirectional;
+                        LOSPowerImbalance = LOSPowerImbalanceCalculation(_InputEmulator, out PhaseShift);
+                        InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern = TgnAntennaPattern.Uncorrelated;
+                    }
+                    else
+                    {
+                        for (int i = 0; i < NumberofPath; i++)
+                        {
+                            for (int j = 0; j < NumberofTx * NumberofRx; j++)
+                            {
+                                LOSPowerImbalance[i, j] = 1.0D;
+                            }
+                        }
+                    }
+                    break;
                 case ChannelFadingModel.MobileWiMax:
                     if (InputEmulator.AntennaConfiguration.MobileWiMaxTxAntennaPattern == MobileWiMaxAntennaPattern.Uncorrelated
                         && InputEmulator.AntennaConfiguration.MobileWiMaxRxAntennaPattern != MobileWiMaxAntennaPattern.Uncorrelated)

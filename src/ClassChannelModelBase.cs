@@ -75,6 +75,48 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             return true;
         }
 
+        /// <summary>
+        /// Builds Channels [Rx, Tx] when null (Frequency from ChannelFrequencies) and gives every
+        /// channel whose path count differs nPathNumber new paths. Every path then gets an identity
+        /// correlation matrix and power imbalances of 1, sized NumberofTx * NumberofRx.
+        /// </summary>
+        protected void LoadDefaultChannels(int nPathNumber)
+        {
+            int nTx = InputEmulator_Copy.NumberofTx;
+            int nRx = InputEmulator_Copy.NumberofRx;
+            if (InputEmulator_Copy.Channels == null)
+                InputEmulator_Copy.Channels = new FadingModelInputChannel[nRx, nTx];
+
+            for (int i = 0; i < nRx; i++)
+            {
+                for (int j = 0; j < nTx; j++)
+                {
+                    if (InputEmulator_Copy.Channels[i, j] == null)
+                        InputEmulator_Copy.Channels[i, j] = new FadingModelInputChannel() { Frequency = InputEmulator_Copy.ChannelFrequencies[i, j] };
+                    InputEmulator_Copy.Channels[i, j].FromTx = j;
+                    InputEmulator_Copy.Channels[i, j].ToRx = i;
+                    if (InputEmulator_Copy.Channels[i, j].Paths == null || InputEmulator_Copy.Channels[i, j].Paths.Length != nPathNumber)
+                    {
+                        InputEmulator_Copy.Channels[i, j].Paths = new FadingModelInputPath[nPathNumber];
+                        for (int k = 0; k < nPathNumber; k++)
+                            InputEmulator_Copy.Channels[i, j].Paths[k] = new FadingModelInputPath();
+                    }
+                    foreach (FadingModelInputPath path in InputEmulator_Copy.Channels[i, j].Paths)
+                    {
+                        path.CorrelationCoefficients = new Complex[nTx * nRx, nTx * nRx];
+                        path.LOSPowerImbalance = new double[nTx * nRx];
+                        path.NLOSPowerImbalance = new double[nTx * nRx];
+                        for (int m = 0; m < nTx * nRx; m++)
+                        {
+                            path.LOSPowerImbalance[m] = path.NLOSPowerImbalance[m] = 1;
+                            for (int n = 0; n < nTx * nRx; n++)
+                                path.CorrelationCoefficients[m, n] = new Complex(m == n ? 1 : 0, 0);
+                        }
+                    }
+                }
+            }
+        }
+
         #region   Matrix Calculation
 
         /// <summary>
