@@ -1168,7 +1168,101 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     #endregion
 
 
-                // DVB and any other model land here. The matrices then keep their zero values, so
+                case ChannelFadingModel.DVB:
+                    #region DVB STORY
+
+                    if (((InputEmulator.AntennaConfiguration.DvbTxAntennaPattern == DvbAntennaPattern.Uncorrelated) && (InputEmulator.AntennaConfiguration.DvbRxAntennaPattern != DvbAntennaPattern.Uncorrelated)))
+                    {
+                        this.InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern = DvbAntennaPattern.OmniDirectional;
+                        PathCorrelation_TMP = NLOSCorrelationCalculation(tmpInputEmulator, out NLOSPowerImbalance);
+                        this.InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern = DvbAntennaPattern.Uncorrelated;
+
+                        for (int x = 0; x < PathLength; x++)
+                        {
+                            for (int i = 0; i < NumberofRx; i++)
+                            {
+                                for (int j = 0; j < NumberofRx; j++)
+                                {
+                                    Correlation_Rx[i, j] = PathCorrelation_TMP[x][i, j];
+                                }
+                            }
+
+                            for (int i = 0; i < NumberofTx; i++)
+                            {
+                                for (int j = 0; j < NumberofTx; j++)
+                                {
+                                    if (i == j)
+                                    {
+                                        Correlation_Tx[i, j] = new Complex(1, 0);
+                                    }
+                                    else
+                                    {
+                                        Correlation_Tx[i, j] = new Complex(0, 0);
+                                    }
+                                }
+                            }
+                            PathCorrelation[x] = KroneckerProduct(Correlation_Tx, Correlation_Rx);
+                        }
+                        
+                    }
+                    else if (((InputEmulator.AntennaConfiguration.DvbTxAntennaPattern != DvbAntennaPattern.Uncorrelated) && (InputEmulator.AntennaConfiguration.DvbRxAntennaPattern == DvbAntennaPattern.Uncorrelated)))
+                    {
+                        this.InputEmulator_Copy.AntennaConfiguration.DvbRxAntennaPattern = DvbAntennaPattern.OmniDirectional;
+                        PathCorrelation_TMP = NLOSCorrelationCalculation(tmpInputEmulator, out NLOSPowerImbalance);
+                        this.InputEmulator_Copy.AntennaConfiguration.DvbRxAntennaPattern = DvbAntennaPattern.Uncorrelated;
+
+                        for (int x = 0; x < PathLength; x++)
+                        {
+                            for (int i = 0; i < NumberofTx; i++)
+                            {
+                                for (int j = 0; j < NumberofTx; j++)
+                                {
+                                    Correlation_Tx[i, j] = PathCorrelation_TMP[x][i * NumberofRx, j * NumberofRx];
+                                }
+                            }
+
+                            for (int i = 0; i < NumberofRx; i++)
+                            {
+                                for (int j = 0; j < NumberofRx; j++)
+                                {
+                                    if (i == j)
+                                    {
+                                        Correlation_Rx[i, j] = new Complex(1, 0);
+                                    }
+                                    else
+                                    {
+                                        Correlation_Rx[i, j] = new Complex(0, 0);
+                                    }
+                                }
+                            }
+                            PathCorrelation[x] = KroneckerProduct(Correlation_Tx, Correlation_Rx);
+                        }
+                        
+                    }
+                    else
+                    {
+                        for (int x = 0; x < PathLength; x++)
+                        {
+                            for (int i = 0; i < NumberofTx*NumberofRx; i++)
+                            {
+                                for (int j = 0; j < NumberofTx*NumberofRx; j++)
+                                {
+                                    if (i == j)
+                                    {
+                                        PathCorrelation[x][i, j] = new Complex(1, 0);
+                                    }
+                                    else
+                                    {
+                                        PathCorrelation[x][i, j] = new Complex(0, 0);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                     break;
+                    #endregion
+
+                // Any other model lands here. The matrices then keep their zero values, so
                 // every power imbalance computed below is 0.
                 default:
                     Console.WriteLine("Wrong Channel Fading Model!");

@@ -139,8 +139,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             InputEmulator_Copy.AntennaConfiguration.TxAntennas[j].XCoordinate = 0.0D;
                             InputEmulator_Copy.AntennaConfiguration.TxAntennas[j].YCoordinate = 0.0D;
                         }
-                        InputEmulator_Copy.AntennaConfiguration.NoneTxAntennaPattern = NoneAntennaPattern.OmniDirectional;
+                        InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern = DvbAntennaPattern.OmniDirectional;
                         LOSPowerImbalance = LOSPowerImbalanceCalculation(_InputEmulator, out PhaseShift);
+                        InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern = DvbAntennaPattern.Uncorrelated;
                     }
                     else if (InputEmulator.AntennaConfiguration.DvbTxAntennaPattern != DvbAntennaPattern.Uncorrelated
                         && InputEmulator.AntennaConfiguration.DvbRxAntennaPattern == DvbAntennaPattern.Uncorrelated)
@@ -150,8 +151,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             InputEmulator_Copy.AntennaConfiguration.RxAntennas[i].XCoordinate = 0.0D;
                             InputEmulator_Copy.AntennaConfiguration.RxAntennas[i].YCoordinate = 0.0D;
                         }
-                        InputEmulator_Copy.AntennaConfiguration.NoneRxAntennaPattern = NoneAntennaPattern.OmniDirectional;
+                        InputEmulator_Copy.AntennaConfiguration.DvbRxAntennaPattern = DvbAntennaPattern.OmniDirectional;
                         LOSPowerImbalance = LOSPowerImbalanceCalculation(_InputEmulator, out PhaseShift);
+                        InputEmulator_Copy.AntennaConfiguration.DvbRxAntennaPattern = DvbAntennaPattern.Uncorrelated;
                     }
                     else
                     {

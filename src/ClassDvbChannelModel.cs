@@ -106,6 +106,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
             #region"Model Parameter initialization"
             InputEmulator_Copy.Model = ChannelFadingModel.DVB;
+            // Every path has zero angular spread, which only a Uniform spectrum can form
+            InputEmulator_Copy.PASTx = PowerAngularSpectrum.Uniform;
+            InputEmulator_Copy.PASRx = PowerAngularSpectrum.Uniform;
             // This block runs only when no channel grid exists yet. ChannelFrequencies must then
             // be at least 1 by 1, because it supplies the Frequency that later Doppler and speed
             // formulas divide by or multiply with.
@@ -514,8 +517,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             #region "MIMO Correlation Calculation"
             // Call MIMO Correaltion procedure based on user input
             // MIMO Direction in LOS & NLOS includes "Correlated" & "Incoherent" Model 
-            if (InputEmulator_Copy.AntennaConfiguration.TgnRxAntennaPattern != TgnAntennaPattern.Uncorrelated
-                && InputEmulator_Copy.AntennaConfiguration.TgnTxAntennaPattern != TgnAntennaPattern.Uncorrelated)
+            if (InputEmulator_Copy.AntennaConfiguration.DvbRxAntennaPattern != DvbAntennaPattern.Uncorrelated
+                && InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern != DvbAntennaPattern.Uncorrelated)
             {
                 // Both helpers replace the arrays allocated above, so their sizes come from the
                 // helpers and not from the allocations here.
