@@ -407,9 +407,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                 agl -= 360;
             }
             double a1, a2, b1, b2, g1, g2;
-            // An angle between the last sample and the first sample plus 360 interpolates across
-            // the wrap, pairing the last sample with the first.
-            if (agl > aglSamp[aglNum - 1] && agl < (aglSamp[0] + 360.0))
+            // An angle from the last sample to the first sample plus 360, both included,
+            // interpolates across the wrap, pairing the last sample with the first.
+            if (agl >= aglSamp[aglNum - 1] && agl <= (aglSamp[0] + 360.0))
             {
                 a1 = mag[aglNum - 1];
                 a2 = mag[0];

@@ -612,8 +612,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             int N_paths_l = InputEmulator_Copy.Channels[0, 0].Paths.Length;
             int numRx, N_tx;
 
-            numRx = InputEmulator_Copy.Channels.GetLength(1);
-            N_tx = InputEmulator_Copy.Channels.GetLength(0);
+            numRx = InputEmulator_Copy.Channels.GetLength(0);
+            N_tx = InputEmulator_Copy.Channels.GetLength(1);
 
             int N_channel = numRx * N_tx;
             ChannelPowerGain = new double[N_channel];
@@ -659,9 +659,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                 for (i_path = 0; i_path < N_channel; i_path++)
                 {
 
-                    // Channel index i_path is split as [i_path / numRx, i_path % numRx]. This must
-                    // match the column order of the imbalance matrices passed in.
-                    if (InputEmulator_Copy.Channels[i_path / numRx, i_path % numRx].Paths[k].FadingType != FadingType.Rician)
+                    // Channel index i_path is Tx-major, tx * numRx + rx, as the columns of the
+                    // imbalance matrices passed in, so the link is [i_path % numRx, i_path / numRx].
+                    if (InputEmulator_Copy.Channels[i_path % numRx, i_path / numRx].Paths[k].FadingType != FadingType.Rician)
                     {
                         AntennaGainImbalance[i_path] = NLOSPowerImbalance[k, i_path] * LOSPowerImbalance_1[k] + AntennaGainImbalance[i_path];
                     }
@@ -669,7 +669,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     {
                         // The Rician factor in dB becomes linear K. Power is then shared as
                         // 1/(K+1) NLOS and K/(K+1) LOS. For K = 10 dB, that is 1/11 and 10/11.
-                        Rician_Factor = Math.Pow(10, InputEmulator_Copy.Channels[i_path / numRx, i_path % numRx].Paths[k].RicianFactor / 10);
+                        Rician_Factor = Math.Pow(10, InputEmulator_Copy.Channels[i_path % numRx, i_path / numRx].Paths[k].RicianFactor / 10);
                         AntennaGainImbalance[i_path] = AntennaGainImbalance[i_path] + 1 / (Rician_Factor + 1) * NLOSPowerImbalance[k, i_path] * LOSPowerImbalance_1[k] + Rician_Factor / (1 + Rician_Factor) * LOSPowerImbalance[k, i_path] * LOSPowerImbalance_1[k];
 
                     }

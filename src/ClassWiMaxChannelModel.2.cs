@@ -279,8 +279,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 						// replaced.
 						Console.WriteLine("Wrong Path Number,Default Path Number Should Be Six!");
 						// The old paths and their settings are dropped. The new ones get a
-						// correlation matrix and 20 subpaths, and the branches below fill in every
-						// field they use.
+						// correlation matrix, 20 subpaths and the power imbalance arrays, as a
+						// fresh build does, and the branches below fill in every field they use.
 						InputEmulator_Copy.Channels[i, j].Paths = new FadingModelInputPath[iNumberofWiMaxPath];
 						for (int p = 0; p < iNumberofWiMaxPath; p++)
 						{
@@ -291,6 +291,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 							{
 								InputEmulator_Copy.Channels[i, j].Paths[p].Subpaths[n] = new FadingModelInputSubpath();
 							}
+							InputEmulator_Copy.Channels[i, j].Paths[p].LOSPowerImbalance = new double[iNumberofTx * iNumberofRx];
+							InputEmulator_Copy.Channels[i, j].Paths[p].NLOSPowerImbalance = new double[iNumberofTx * iNumberofRx];
 						}
 					}
 				}
