@@ -78,7 +78,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
         /// <summary>
         /// Builds Channels [Rx, Tx] when null (Frequency from ChannelFrequencies) and gives every
         /// channel whose path count differs nPathNumber new paths. Every path then gets an identity
-        /// correlation matrix and power imbalances of 1, sized NumberofTx * NumberofRx.
+        /// correlation matrix, power imbalances of 1, sized NumberofTx * NumberofRx, and the
+        /// None model's defaults of the fields no standard sets. The antenna configuration is
+        /// built when null and then given the model's defaults.
         /// </summary>
         protected void LoadDefaultChannels(int nPathNumber)
         {
@@ -112,9 +114,29 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             for (int n = 0; n < nTx * nRx; n++)
                                 path.CorrelationCoefficients[m, n] = new Complex(m == n ? 1 : 0, 0);
                         }
+                        path.PassingByCarsSpeed = 0;
+                        path.PowerLineFrequency = 50;
+                        path.RicianFactor = 0;
+                        path.PhaseShift = 0;
+                        path.UseLogNormal = false;
+                        path.StandardDeviation = 10;
+                        path.DecorrelationLength = 20;
+                        path.UseFluorecent = false;
                     }
                 }
             }
+
+            if (InputEmulator_Copy.AntennaConfiguration == null)
+            {
+                InputEmulator_Copy.AntennaConfiguration = new FadingInputModelInputAntennaConfiguration();
+                InputEmulator_Copy.AntennaConfiguration.TxAntennas = new FadingModelInputAntenna[nTx];
+                InputEmulator_Copy.AntennaConfiguration.RxAntennas = new FadingModelInputAntenna[nRx];
+                for (int i = 0; i < nTx; i++)
+                    InputEmulator_Copy.AntennaConfiguration.TxAntennas[i] = new FadingModelInputAntenna();
+                for (int i = 0; i < nRx; i++)
+                    InputEmulator_Copy.AntennaConfiguration.RxAntennas[i] = new FadingModelInputAntenna();
+            }
+            InputEmulator_Copy.AntennaConfiguration = LoadDefaultAntennaConfiguration(InputEmulator_Copy);
         }
 
         /// <summary>

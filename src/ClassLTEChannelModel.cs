@@ -96,18 +96,6 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
             LoadDefaultChannels(bFromOTA ? OTAEmulator.MIMOOTAChannel.MIMOOTAPaths.Length : delay[nScenario].Length);
 
-            if (InputEmulator_Copy.AntennaConfiguration == null)
-            {
-                InputEmulator_Copy.AntennaConfiguration = new FadingInputModelInputAntennaConfiguration();
-                InputEmulator_Copy.AntennaConfiguration.TxAntennas = new FadingModelInputAntenna[nTx];
-                InputEmulator_Copy.AntennaConfiguration.RxAntennas = new FadingModelInputAntenna[nRx];
-                for (int i = 0; i < nTx; i++)
-                    InputEmulator_Copy.AntennaConfiguration.TxAntennas[i] = new FadingModelInputAntenna();
-                for (int i = 0; i < nRx; i++)
-                    InputEmulator_Copy.AntennaConfiguration.RxAntennas[i] = new FadingModelInputAntenna();
-            }
-            InputEmulator_Copy.AntennaConfiguration = LoadDefaultAntennaConfiguration(InputEmulator_Copy);
-
             // 36.101 Annex B.2.3: eNodeB alpha and UE beta of Low, Medium, High correlation
             Complex[,] Correlation = null;
             if (InputEmulator_Copy.LteCorrelationType >= LteCorrelationType.Low && InputEmulator_Copy.LteCorrelationType <= LteCorrelationType.High)
@@ -163,16 +151,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         path.RayleighGenerationMethod = RayleighGenerationMethod.Classical6db;
                         path.PathEnable = true;
                     }
-
-                    path.PassingByCarsSpeed = 0;
-                    path.PowerLineFrequency = 50;
-                    path.RicianFactor = 0;
                     path.LOSAoA = 90;
-                    path.PhaseShift = 0;
-                    path.UseLogNormal = false;
-                    path.StandardDeviation = 10;
-                    path.DecorrelationLength = 20;
-                    path.UseFluorecent = false;
                 }
             }
 

@@ -135,21 +135,6 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
             LoadDefaultChannels(delay.Length);
 
-            if (InputEmulator_Copy.AntennaConfiguration == null)
-            {
-                InputEmulator_Copy.AntennaConfiguration = new FadingInputModelInputAntennaConfiguration() { };
-                InputEmulator_Copy.AntennaConfiguration.TxAntennas = new FadingModelInputAntenna[InputEmulator_Copy.NumberofTx];
-                InputEmulator_Copy.AntennaConfiguration.RxAntennas = new FadingModelInputAntenna[InputEmulator_Copy.NumberofRx];
-
-                for (int i = 0; i < InputEmulator_Copy.NumberofTx; i++)
-                    InputEmulator_Copy.AntennaConfiguration.TxAntennas[i] = new FadingModelInputAntenna() { };
-
-                for (int i = 0; i < InputEmulator_Copy.NumberofRx; i++)
-                    InputEmulator_Copy.AntennaConfiguration.RxAntennas[i] = new FadingModelInputAntenna() { };
-            }
-
-            InputEmulator_Copy.AntennaConfiguration = LoadDefaultAntennaConfiguration(InputEmulator_Copy);
-
             foreach (FadingModelInputChannel channel in InputEmulator_Copy.Channels)
             {
                 for (int k = 0; k < delay.Length; k++)
@@ -177,17 +162,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     path.RayleighGenerationMethod = RayleighGenerationMethod.BellShape;
                     path.VehicleSpeed = 1.2;//unit km/hour
                     path.DopplerFrequency = channel.Frequency * path.VehicleSpeed * 1000 / (3600 * 299792458.0);
-
-                    path.PassingByCarsSpeed = 0;
-                    path.PowerLineFrequency = 50;
                     path.LOSAoA = 45;
                     path.XPR = 8;
-                    path.PhaseShift = 0;
-
-                    path.UseLogNormal = false;
-                    path.StandardDeviation = 10;
-                    path.DecorrelationLength = 20;
-                    path.UseFluorecent = false;
                 }
             }
 
