@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
@@ -24,40 +25,40 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             // column 1 the horizontal.
             Complex[,] PatternData = new Complex[360, 2];
             PatternFileParameters pattern_parameters = new PatternFileParameters();
-            StreamReader file_pattern = new StreamReader(File.Open(FileName, FileMode.Open));
+            using StreamReader file_pattern = new StreamReader(File.OpenRead(FileName));
             string line;
             string[] array_strings = new string[1];
             char[] cs_delim = { ' ', ',', '\t' };
-            line = file_pattern.ReadLine();
+            line = file_pattern.ReadLine() ?? throw new InvalidDataException("Pattern file has no end_<parameters> line");
             // The first line is read before the loop and never passed to the switch. Keywords are
             // matched case-insensitively, and values are lowercased for the string comparisons
-            // made later.
-            while (line.ToLower() != "end_<parameters>")
+            // made later. Runs of delimiters count as one.
+            while (line.Trim().ToLower() != "end_<parameters>")
             {
-                line = file_pattern.ReadLine();
-                array_strings = line.Split(cs_delim);
-                switch (array_strings[0].ToLower())
+                line = file_pattern.ReadLine() ?? throw new InvalidDataException("Pattern file has no end_<parameters> line");
+                array_strings = line.Split(cs_delim, StringSplitOptions.RemoveEmptyEntries);
+                switch (array_strings.Length > 0 ? array_strings[0].ToLower() : "")
                 {
                     case "format":
                         pattern_parameters.format = array_strings[1].ToLower();
                         break;
                     case "phi_min":
-                        pattern_parameters.phi_min = Double.Parse(array_strings[1]);
+                        pattern_parameters.phi_min = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     case "phi_max":
-                        pattern_parameters.phi_max = Double.Parse(array_strings[1]);
+                        pattern_parameters.phi_max = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     case "phi_inc":
-                        pattern_parameters.phi_inc = Double.Parse(array_strings[1]);
+                        pattern_parameters.phi_inc = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     case "theta_min":
-                        pattern_parameters.theta_min = Double.Parse(array_strings[1]);
+                        pattern_parameters.theta_min = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     case "theta_max":
-                        pattern_parameters.theta_max = Double.Parse(array_strings[1]);
+                        pattern_parameters.theta_max = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     case "theta_inc":
-                        pattern_parameters.theta_inc = Double.Parse(array_strings[1]);
+                        pattern_parameters.theta_inc = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     case "complex":
                         // For the flag keywords the stored value is the keyword itself and not a
@@ -88,7 +89,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         pattern_parameters.polarization = array_strings[1].ToLower();
                         break;
                     case "netinputpower":
-                        pattern_parameters.NetInputPower = Double.Parse(array_strings[1]);
+                        pattern_parameters.NetInputPower = Double.Parse(array_strings[1], CultureInfo.InvariantCulture);
                         break;
                     default:
                         break;
@@ -153,12 +154,12 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             line = file_pattern.ReadLine();
             while (line != null && count_line < iTotalLineInFile)
             {
-                array_strings = line.Split(cs_delim);
+                array_strings = line.Split(cs_delim, StringSplitOptions.RemoveEmptyEntries);
                 for (int count_col = 0; count_col < iTotalColumnInFile; count_col++)
                 {
                     // Every data line needs at least six numeric fields. Column 0 is theta and
                     // column 1 is phi.
-                    all_data[count_line, count_col] = double.Parse(array_strings[count_col]);
+                    all_data[count_line, count_col] = double.Parse(array_strings[count_col], CultureInfo.InvariantCulture);
                 }
                 // Only the two angle columns are converted to degrees here. Phase units are
                 // handled per slice in GetOneSlice.
@@ -376,14 +377,15 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
         static private int GetSampleNumber(double minValue, double maxValue, double increment, long maxSamples)
         {
             // The count includes both ends, so min -180, max 179 and inc 1 give 360. A fractional
-            // count is truncated. A zero or NaN increment yields infinity or NaN, which fails the
-            // range check and throws.
+            // count is truncated, allowing for rounding in the division (0.3 / 0.1 is 2.999...).
+            // A zero or NaN increment yields infinity or NaN, which fails the range check and
+            // throws.
             double samples = (maxValue - minValue) / increment + 1;
             if (!(samples >= 1 && samples <= maxSamples))
             {
                 throw new InvalidDataException("Sampling description does not fit the pattern data in the file");
             }
-            return (int)samples;
+            return (int)(samples + 1e-9);
         }
         /// <summary>
         /// 在相邻的方位角抽样之间对天线方向图的幅度和相位进行线性插值

@@ -214,8 +214,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                     Phase2 = Phase2 - 2 * Math.PI;
                                 else if (Phase2 - Phase1 < -Math.PI)
                                     Phase2 = Phase2 + 2 * Math.PI;
-                                double Gain = Gain1 + (LOSAoD - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Gain2 - Gain1);
-                                double Phase = Phase1 + (LOSAoD - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Phase2 - Phase1);
+                                double Gain = Gain1 + (LOSAoD - AoDVector[Min1]) / (AoDVector[Min2] - AoDVector[Min1]) * (Gain2 - Gain1);
+                                double Phase = Phase1 + (LOSAoD - AoDVector[Min1]) / (AoDVector[Min2] - AoDVector[Min1]) * (Phase2 - Phase1);
                                 Polar_MatchRx[u, 0] = new Complex(Gain * Math.Cos(Phase), Gain * Math.Sin(Phase));
 
                                 // The second polarization component is interpolated the same way,
@@ -228,8 +228,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                     Phase4 = Phase4 - 2 * Math.PI;
                                 else if (Phase4 - Phase3 < -Math.PI)
                                     Phase4 = Phase4 + 2 * Math.PI;
-                                double Gain5 = Gain3 + (LOSAoD - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Gain4 - Gain3);
-                                double Phase5 = Phase3 + (LOSAoD - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Phase4 - Phase3);
+                                double Gain5 = Gain3 + (LOSAoD - AoDVector[Min1]) / (AoDVector[Min2] - AoDVector[Min1]) * (Gain4 - Gain3);
+                                double Phase5 = Phase3 + (LOSAoD - AoDVector[Min1]) / (AoDVector[Min2] - AoDVector[Min1]) * (Phase4 - Phase3);
                                 Polar_MatchRx[u, 1] = new Complex(Gain5 * Math.Cos(Phase5), Gain5 * Math.Sin(Phase5));
                             }
 
@@ -606,8 +606,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                     Phase2 = Phase2 - 2 * Math.PI;
                                 else if (Phase2 - Phase1 < -Math.PI)
                                     Phase2 = Phase2 + 2 * Math.PI;
-                                double Gain = Gain1 + (LOSAoA - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Gain2 - Gain1);
-                                double Phase = Phase1 + (LOSAoA - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Phase2 - Phase1);
+                                double Gain = Gain1 + (LOSAoA - AoAVector[Min1]) / (AoAVector[Min2] - AoAVector[Min1]) * (Gain2 - Gain1);
+                                double Phase = Phase1 + (LOSAoA - AoAVector[Min1]) / (AoAVector[Min2] - AoAVector[Min1]) * (Phase2 - Phase1);
                                 Polar_MatchRx[u, 0] = new Complex(Gain * Math.Cos(Phase), Gain * Math.Sin(Phase));
 
                                 double Gain3 = Complex.mag(SpaceAntPat_Rx[u, Min1, 1]);
@@ -618,8 +618,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                     Phase4 = Phase4 - 2 * Math.PI;
                                 else if (Phase4 - Phase3 < -Math.PI)
                                     Phase4 = Phase4 + 2 * Math.PI;
-                                double Gain5 = Gain3 + (LOSAoA - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Gain4 - Gain3);
-                                double Phase5 = Phase3 + (LOSAoA - Min1 * Len_Int) / (Min2 * Len_Int - Min1 * Len_Int) * (Phase4 - Phase3);
+                                double Gain5 = Gain3 + (LOSAoA - AoAVector[Min1]) / (AoAVector[Min2] - AoAVector[Min1]) * (Gain4 - Gain3);
+                                double Phase5 = Phase3 + (LOSAoA - AoAVector[Min1]) / (AoAVector[Min2] - AoAVector[Min1]) * (Phase4 - Phase3);
                                 Polar_MatchRx[u, 1] = new Complex(Gain5 * Math.Cos(Phase5), Gain5 * Math.Sin(Phase5));
                             }
 

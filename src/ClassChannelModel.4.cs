@@ -214,10 +214,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                        (InputEmulator_Copy.AntennaConfiguration.MobileWiMaxTxAntennaPattern != MobileWiMaxAntennaPattern.Uncorrelated))
                     {
                         NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
-                        // For MobileWiMax, None and DVB the reference pass always uses the
-                        // Uncorrelated LOS routine, even when both patterns are correlated. Only
-                        // LTE and TGn use LOSPowerImbalanceCalculation here.
-                        LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                        // With both patterns correlated every model uses the correlated LOS
+                        // routine here, as its own gain calculation does.
+                        LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                     }
                     else
                     {
@@ -237,7 +236,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                        (InputEmulator_Copy.AntennaConfiguration.NoneTxAntennaPattern != NoneAntennaPattern.Uncorrelated))
                     {
                         NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
-                        LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                        LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                     }
                     else
                     {
@@ -255,7 +254,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     (InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern != DvbAntennaPattern.Uncorrelated))
                     {
                         NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
-                        LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                        LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                     }
                     else
                     {
@@ -357,7 +356,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                    (InputEmulator_Copy.AntennaConfiguration.MobileWiMaxTxAntennaPattern != MobileWiMaxAntennaPattern.Uncorrelated))
                                 {
                                     NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
-                                    LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                    LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                                 }
                                 else
                                 {
@@ -385,7 +384,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                    (InputEmulator_Copy.AntennaConfiguration.NoneTxAntennaPattern != NoneAntennaPattern.Uncorrelated))
                                 {
                                     NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
-                                    LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                    LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                                 }
                                 else
                                 {
@@ -411,7 +410,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                 (InputEmulator_Copy.AntennaConfiguration.DvbTxAntennaPattern != DvbAntennaPattern.Uncorrelated))
                                 {
                                     NLOSCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
-                                    LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
+                                    LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out LOSPowerImbalancePaths);
                                 }
                                 else
                                 {
@@ -435,8 +434,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
                     break;
 
-                // In Tx rotation the correlated branch uses LOSPowerImbalanceCalculation for every
-                // model. In Rx rotation and in the reference pass, only LTE and TGn do this.
+                // As in Rx rotation and in the reference pass, the correlated branch uses
+                // LOSPowerImbalanceCalculation for every model.
                 case MIMOOTAAntennaRotationMode.TxRotation:
 
                     for (int n = 0; n < tempInputEmulator.AntennaConfiguration.AntennaRotationSearchNum; n++)

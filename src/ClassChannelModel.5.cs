@@ -18,6 +18,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             // Stays all zeros for an unknown model, because the default case only prints a
             // message.
             double[,] LOSPowerImbalance = new double[NumberofPath, NumberofRx * NumberofTx];
+            // Stays all zeros unless the inner calculation below replaces it with its phases.
+            PhaseShift = new double[NumberofPath, NumberofRx, NumberofTx];
 
             FadingModelInputEmulator _InputEmulator = new FadingModelInputEmulator();
             _InputEmulator = InputEmulator;
@@ -171,8 +173,6 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     break;
             }
 
-            PhaseShift = new double[NumberofPath, NumberofRx, NumberofTx];
-            
             return LOSPowerImbalance;
         }
 

@@ -270,9 +270,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
 							// Upper weight caps handed out from the nearest probe outward: the
 							// four closest get 0.5, the next two get 0.25, and the rest get 0,
-							// which fixes their weights at 0.
+							// which fixes their weights at 0. Each probe gets one cap.
 							double [] cornerPowerV = {0.5, 0.5, 0.5, 0.5, 0.25, 0.25, 0, 0};
-							for(int ii=0; ii<8-1; ii++)
+							for(int ii=0; ii<Math.Min(cornerPowerV.Length, nProbeNum); ii++)
 							{
 								for(int jj=0; jj<nProbeNum; jj++)
 								{
@@ -284,10 +284,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 									}
 								}
 								AoAs[probepo] = cornerPowerV[ii];
-								// Marking a chosen probe as 180 away keeps it from being picked
-								// twice; with fewer than 7 probes, later rounds reassign the last
-								// match.
-								dAbs[probepo] = 180;
+								// Marking a chosen probe as 360 away, farther than any probe can
+								// be, keeps it from being picked twice.
+								dAbs[probepo] = 360;
 								tempAbs = 180;
 							}
 
@@ -337,11 +336,11 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 																for(double aa=0; aa<360; aa = aa + AngRes)
 																{
 																	Complex tempb = new Complex(0,0);
-																	// The target PAS is evaluated at the rotated mean
-																	// angle, in radians, and then normalised to unit
-																	// total so that it matches the unit-sum probe
-																	// weights.
-																	PASCal(out SinglePAS, curReal, (curAoA+aa)*Math.PI/180, PASRx, SubClusterPos, nSubCluster);
+																	// The target PAS is evaluated at the mean angle, in
+																	// radians, and then normalised to unit total so that
+																	// it matches the unit-sum probe weights. The
+																	// subclusters are rotated by aa with the probes.
+																	PASCal(out SinglePAS, curReal, curAoA*Math.PI/180, PASRx, SubClusterPos, nSubCluster);
 																	double TempSum = 0;
 																	for(int ii =0; ii<nSubCluster; ii++)
 																	{
@@ -353,7 +352,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 																	}
 																	for(int ii=0; ii<nSubCluster; ii++)
 																	{
-																		double tempAoA = SubClusterPos[ii];
+																		double tempAoA = aa + SubClusterPos[ii];
 																		tempb = tempb + new Complex(SinglePAS[ii] * Math.Cos(2*Math.PI * BeamSpacing * Math.Sin(tempAoA*Math.PI/180)), - SinglePAS[ii] * Math.Sin(2*Math.PI * BeamSpacing * Math.Sin(tempAoA*Math.PI/180)) );
 																	}
 																	Complex tempn = new Complex(0,0);

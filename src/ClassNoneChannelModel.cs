@@ -145,8 +145,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
                     // The path count comes from each channel's own array, but AverageAoA,
                     // AverageAoD, delay and power_loss have only six entries, so a reused channel
-                    // with more paths would run past them.
-                    for (int k = 0; k < InputEmulator_Copy.Channels[i, j].Paths.Length; k++)
+                    // with more paths gets defaults on its first six and keeps the rest as given.
+                    for (int k = 0; k < Math.Min(InputEmulator_Copy.Channels[i, j].Paths.Length, nPathNumber); k++)
                     {
                         InputEmulator_Copy.Channels[i, j].Paths[k].AverageAoA = AverageAoA[k];
 

@@ -189,14 +189,15 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 			int iNumberofWiMaxPath = 6;
 			// Must equal the length of dTempPathAS (20).
 			int iNumberofSubpath = 20;
-			// The antenna checks below only write a message and carry on. Low, Medium and High
-			// write fixed indices 0..3 into the correlation matrix, so they need Tx*Rx to be at
-			// least 4. A 2 by 2 setup gives exactly that.
+			// Low, Medium and High write fixed indices 0..3 into the correlation matrix of a 2 by 2
+			// setup. For other antenna counts the checks below write a message and fall back to
+			// FromAntennaConfiguration, which writes no fixed matrix.
 			if (InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.Low)
 			{
 				if ((iNumberofTx!= 2)||(iNumberofRx!=2))
 				{
 					Console.WriteLine("Low correlation type only support 2 by 2 antenna configuration!");
+					InputEmulator_Copy.MobileWiMaxCorrelationType = MobileWiMaxCorrelationType.FromAntennaConfiguration;
 				}
 			}
 			if (InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.Medium)
@@ -204,6 +205,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 				if ((iNumberofTx != 2) || (iNumberofRx != 2))
 				{
 					Console.WriteLine("Medium correlation type only support 2 by 2 antenna configuration!");
+					InputEmulator_Copy.MobileWiMaxCorrelationType = MobileWiMaxCorrelationType.FromAntennaConfiguration;
 				}
 			}
 			if (InputEmulator_Copy.MobileWiMaxCorrelationType == MobileWiMaxCorrelationType.High)
@@ -211,6 +213,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 				if ((iNumberofTx != 2) || (iNumberofRx != 2))
 				{
 					Console.WriteLine("High correlation type only support 2 by 2 antenna configuration!");
+					InputEmulator_Copy.MobileWiMaxCorrelationType = MobileWiMaxCorrelationType.FromAntennaConfiguration;
 				}
 			}
 			// Beamforming_MIMO writes fixed indices 0..7, so it needs an 8 by 8 matrix. 4 Tx times
@@ -220,6 +223,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 				if ((iNumberofTx != 4) || (iNumberofRx != 2))
 				{
 					Console.WriteLine("Beamforming_MIMO correlation type downlink only support 4 by 2 antenna configuration!");
+					InputEmulator_Copy.MobileWiMaxCorrelationType = MobileWiMaxCorrelationType.FromAntennaConfiguration;
 				}
 			}
 			// Uplink swaps the counts to 2 Tx by 4 Rx. Tx*Rx is still 8, so the matrix stays 8 by
@@ -229,6 +233,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 				if ((iNumberofTx != 2) || (iNumberofRx != 4))
 				{
 					Console.WriteLine("Beamforming_MIMO correlation type uplink only support 2 by 4 antenna configuration!");
+					InputEmulator_Copy.MobileWiMaxCorrelationType = MobileWiMaxCorrelationType.FromAntennaConfiguration;
 				}
 			}
 			// A full tree is built only when no links exist yet. The array is indexed [Rx, Tx],

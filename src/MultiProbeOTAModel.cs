@@ -251,6 +251,11 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
             #region Initiate the OutputEmulator structure
             //External Probe Antennas' Initial Configuration
+            if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration == null)
+            {
+                OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration = new FadingModelInputMultipleProbeAntennaConfiguration();
+            }
+
             int lNumProbeAntenna = OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.NumberofProbeAntenna;
             // Each probe antenna is treated as one receive port, so the receive count follows the
             // probe count.
@@ -271,11 +276,6 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                 lNumPath = 7;
             }
 
-
-            if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration == null)
-            {
-                OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration = new FadingModelInputMultipleProbeAntennaConfiguration();
-            }
 
             if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas == null)
             {

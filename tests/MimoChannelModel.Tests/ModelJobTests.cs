@@ -108,4 +108,124 @@ public class ModelJobTests
         Assert.Equal(6, block.Emulators[0].Channels[1, 1].Paths.Length);
         AssertFiniteWithUnitDiagonal(output);
     }
+
+    static void MakeRician(FadingModelInputEmulator e, double kDb)
+    {
+        foreach (FadingModelInputChannel channel in e.Channels)
+            foreach (FadingModelInputPath path in channel.Paths)
+            {
+                path.FadingType = FadingType.Rician;
+                path.RicianFactor = kDb;
+            }
+    }
+
+    [Fact]
+    public void CustomPatternGainCancelsAtALosAngleBetweenGridSamples()
+    {
+        // Magnitude 1 + (angle + 180) / 360 on both antennas of the custom side; with LOS power
+        // only, the pattern's gain cancels between the MIMO gain and the one-side gain
+        var pattern = new Complex[360, 2];
+        for (int i = 0; i < 360; i++)
+        {
+            pattern[i, 0] = new Complex(1 + i / 360.0, 0);
+            pattern[i, 1] = new Complex(0, 0);
+        }
+        foreach (bool rxRotation in new[] { true, false })
+        {
+            var output = Run(Block(ChannelFadingModel.None, 2, 2), e =>
+            {
+                e.CorrelationSource = CorrelationSource.FromCustomAntennaSetup;
+                MakeRician(e, 100);
+                // The 3 degree grid has samples at 9 and 12
+                if (rxRotation)
+                {
+                    e.AntennaConfiguration.AntRotationMode = MIMOOTAAntennaRotationMode.RxRotation;
+                    e.AntennaConfiguration.NoneTxAntennaPattern = NoneAntennaPattern.UserDefine;
+                    foreach (FadingModelInputAntenna antenna in e.AntennaConfiguration.TxAntennas)
+                        antenna.InputPattern = pattern;
+                    e.LOSComponentAoD = 10;
+                }
+                else
+                {
+                    e.AntennaConfiguration.AntRotationMode = MIMOOTAAntennaRotationMode.TxRotation;
+                    e.AntennaConfiguration.NoneRxAntennaPattern = NoneAntennaPattern.UserDefine;
+                    foreach (FadingModelInputAntenna antenna in e.AntennaConfiguration.RxAntennas)
+                        antenna.InputPattern = pattern;
+                    e.LOSComponentAoA = 10;
+                }
+            });
+
+            Assert.Equal(1, output.MIMOAntennaGain, 6);
+        }
+    }
+
+    [Fact]
+    public void ReferenceGainMatchesTheGainAtTheSameAngles()
+    {
+        // Rx antenna 1 at 45 degrees polarization takes half the LOS power of its links
+        var output = Run(Block(ChannelFadingModel.None, 2, 2), e =>
+        {
+            e.AntennaConfiguration.MIMOAntennaGainSearch = true;
+            e.AntennaConfiguration.RxAntennas[1].Polarization = 45;
+            MakeRician(e, 10);
+        });
+
+        Assert.Equal(output.MIMOAntennaGain, output.ReferenceMIMOAntennaGain, 9);
+        Assert.InRange(output.ReferenceMIMOAntennaGain, output.MinMIMOAntennaGain - 1e-9, output.MaxMIMOAntennaGain + 1e-9);
+    }
+
+    [Fact]
+    public void OneUncorrelatedSideKeepsTheLosPhaseShift()
+    {
+        double PhaseShiftOfRx1(NoneAntennaPattern txPattern) =>
+            Run(Block(ChannelFadingModel.None, 2, 2), e =>
+            {
+                e.AntennaConfiguration.NoneTxAntennaPattern = txPattern;
+                e.LOSComponentAoA = 30;
+            }).Channels[1, 0].Paths[0].PhaseShift;
+
+        double correlated = PhaseShiftOfRx1(NoneAntennaPattern.OmniDirectional);
+        Assert.NotEqual(0, correlated, 6);
+        Assert.Equal(correlated, PhaseShiftOfRx1(NoneAntennaPattern.Uncorrelated), 9);
+    }
+
+    [Fact]
+    public void NoneLoadGivesTheFirstSixOfMorePathsItsDefaults()
+    {
+        var block = Block(ChannelFadingModel.None, 2, 2, e =>
+        {
+            e.Channels = new FadingModelInputChannel[2, 2];
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < 2; j++)
+                    e.Channels[i, j] = new FadingModelInputChannel
+                    {
+                        Frequency = 2e9,
+                        Paths = Enumerable.Range(0, 8).Select(k => new FadingModelInputPath
+                        {
+                            Delay = 5e-7 + k * 1e-7,
+                            Loss = -20,
+                            PathASofAoA = 35,
+                            PathASofAoD = 2,
+                            PathEnable = true,
+                            CorrelationCoefficients = new Complex[4, 4],
+                            LOSPowerImbalance = new double[4],
+                            NLOSPowerImbalance = new double[4],
+                        }).ToArray(),
+                    };
+        });
+        var output = Run(block);
+
+        Assert.Equal(new double[] { 0, 30, 70, 90, 110, 190, 1100, 1200 }, DelaysNs(block.Emulators[0]));
+        Assert.True(double.IsFinite(output.MIMOAntennaGain));
+    }
+
+    [Fact]
+    public void WiMaxFixedCorrelationWithOneAntennaEachUsesTheAntennaConfiguration()
+    {
+        var block = Block(ChannelFadingModel.MobileWiMax, 1, 1, e => e.MobileWiMaxCorrelationType = MobileWiMaxCorrelationType.Low);
+        var output = Run(block);
+
+        Assert.Equal(MobileWiMaxCorrelationType.FromAntennaConfiguration, block.Emulators[0].MobileWiMaxCorrelationType);
+        AssertFiniteWithUnitDiagonal(output);
+    }
 }
