@@ -244,9 +244,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             {
                                 if (FlagofEqual == false)
                                     break;
-                                kk_TxAnt = (int)((double)ii_MIMOChannel / (double)iTxAntNum);
+                                kk_TxAnt = ii_MIMOChannel / iTxAntNum;
                                 kk_RxAnt = ii_MIMOChannel - kk_TxAnt * iTxAntNum;
-                                jj_TxAnt = (int)((double)jj_MIMOChannel / (double)iTxAntNum);
+                                jj_TxAnt = jj_MIMOChannel / iTxAntNum;
                                 jj_RxAnt = jj_MIMOChannel - jj_TxAnt * iTxAntNum;
                                 FlagofEqual = FlagofEqual && InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].PathEnable;
                                 FlagofEqual = FlagofEqual && InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].PathEnable;

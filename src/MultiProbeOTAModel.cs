@@ -308,13 +308,13 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     for (int i = 0; i < lNumProbeAntenna; i++)
                     {
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPolarizationDirection = MIMOOTAMultipleProbeAntennaPolarizationDirection.Vertical;
-                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition = (double)i * lspacing;
+                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition = i * lspacing;
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPower = 0;
                         for (int j = 0; j < lNumPath; j++)
                         {
                             OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaWeightFactors[j] = 0;
                         }
-                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition = (double)i * lspacing;
+                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition = i * lspacing;
 
                     }
                 }
@@ -331,8 +331,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     {
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPolarizationDirection = MIMOOTAMultipleProbeAntennaPolarizationDirection.Vertical;
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i + lRealProbeAntenna].ProbeAntennaPolarizationDirection = MIMOOTAMultipleProbeAntennaPolarizationDirection.Horizontal;
-                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition = (double)i * lspacing;
-                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i + lRealProbeAntenna].ProbeAntennaPosition = (double)i * lspacing;
+                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition = i * lspacing;
+                        OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i + lRealProbeAntenna].ProbeAntennaPosition = i * lspacing;
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPower = 0;
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i + lRealProbeAntenna].ProbeAntennaPower = 0;
 
@@ -881,7 +881,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     // with 4 positions the offsets (1 - 4) / 2 = -1.5 give -1.5s, -0.5s, 0.5s and
                     // 1.5s.
                     OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaPosition
-                         = ldOptimalestResult[0, 3] * ((double)i + (1 - lColumNum) / 2.0);
+                         = ldOptimalestResult[0, 3] * (i + (1 - lColumNum) / 2.0);
                 }
 
                 if (OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i].ProbeAntennaWeightFactors == null)
@@ -913,7 +913,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         == MIMOOTAMultipleProbeAntennaPositionType.AutoOptimizedSingleCluster)
                     {
                         OTAInputEmulator_Copy.MultipleProbeAntennaConfiguration.ProbeAntennas[i + lColumNum].ProbeAntennaPosition
-                             = ldOptimalestResult[0, 3] * ((double)i + (1 - lColumNum) / 2.0);
+                             = ldOptimalestResult[0, 3] * (i + (1 - lColumNum) / 2.0);
                     }
 
                     lnumIndex = i + lColumNum;
