@@ -145,7 +145,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         path.PathASofAoD = 5;
                         path.DopplerFrequency = dMaxDoppler[(int)InputEmulator_Copy.LteDopplerType];
                         // v = fd * c / f, from m/s to km/h
-                        path.VehicleSpeed = path.DopplerFrequency * 299792458.0 / channel.Frequency * 3.6;
+                        path.VehicleSpeed = path.DopplerFrequency * SpeedOfLight / channel.Frequency * 3.6;
                         path.XPR = 9;
                         path.FadingType = FadingType.Rayleigh;
                         path.RayleighGenerationMethod = RayleighGenerationMethod.Classical6db;

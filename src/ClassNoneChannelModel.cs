@@ -184,7 +184,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         InputEmulator_Copy.Channels[i, j].Paths[k].VehicleSpeed = 3;//unit km/hour
                         // Doppler = f * v / c with v turned from km/h to m/s; at 2 GHz and 3 km/h,
                         // 2e9 * 3000 / (3600 * 299792458) is about 5.56 Hz.
-                        InputEmulator_Copy.Channels[i, j].Paths[k].DopplerFrequency = InputEmulator_Copy.Channels[i, j].Frequency * InputEmulator_Copy.Channels[i, j].Paths[k].VehicleSpeed * 1000 / (3600 * 299792458.0);
+                        InputEmulator_Copy.Channels[i, j].Paths[k].DopplerFrequency = InputEmulator_Copy.Channels[i, j].Frequency * InputEmulator_Copy.Channels[i, j].Paths[k].VehicleSpeed * 1000 / (3600 * SpeedOfLight);
 
                         InputEmulator_Copy.Channels[i, j].Paths[k].PassingByCarsSpeed = 0;
                         InputEmulator_Copy.Channels[i, j].Paths[k].PowerLineFrequency = 50;

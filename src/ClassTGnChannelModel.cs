@@ -161,7 +161,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     path.Delay = delay[k] * 1e-9;
                     path.RayleighGenerationMethod = RayleighGenerationMethod.BellShape;
                     path.VehicleSpeed = 1.2;//unit km/hour
-                    path.DopplerFrequency = channel.Frequency * path.VehicleSpeed * 1000 / (3600 * 299792458.0);
+                    path.DopplerFrequency = channel.Frequency * path.VehicleSpeed * 1000 / (3600 * SpeedOfLight);
                     path.LOSAoA = 45;
                     path.XPR = 8;
                 }
