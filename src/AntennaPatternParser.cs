@@ -448,9 +448,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             double cm = a1 + (agl - g1) / (g2 - g1) * (a2 - a1);
             double cp = b1 + (agl - g1) / (g2 - g1) * (b2 - b1);
 
-            Complex Ci = new Complex(cm * Math.Cos(cp), cm * Math.Sin(cp));
-
-            return Ci;
+            return new Complex(cm * Math.Cos(cp), cm * Math.Sin(cp));
         }
     } //end of class AntennaPatternParser
 } //end of namespace MimoChannelModel

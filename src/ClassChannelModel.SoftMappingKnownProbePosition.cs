@@ -17,8 +17,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 			//    ClusterInfo(2,:)
 			//    theta_Th: RMS azimuth spread for each cluster (reversed AoD spread)
 			//---------------------------------------
-			double [] AoAs, Newp, d = new double[8];
-			double [] BestAoA = new double[8], tempWeight = new double[8];
+			double [] UpperWeight, LowerWeight, d = new double[8];
+			double [] BestWeight = new double[8], tempWeight = new double[8];
 			// Starting every slot at 180 keeps unused probe slots from winning the nearest-probe
 			// search below.
 			double [] dAbs = new double[8]{180, 180, 180, 180, 180, 180, 180, 180};
@@ -46,16 +46,16 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 			// The correlation error is averaged over rotations of 0, 15, ..., 345 degrees, which
 			// gives 24 samples.
 			double AngRes = 15; // probe angle resolution during simulation
-			double [,]  XPR_theta_Th = new double[nClusterNum,4];
+			double [,]  ClusterResult = new double[nClusterNum,4];
 
 			for(int ClusterIndex = 0; ClusterIndex<nClusterNum; ClusterIndex++)
 			{
 
-				AoAs = new double[8];
-				Newp = new double[8];
+				UpperWeight = new double[8];
+				LowerWeight = new double[8];
 				// Column 3 holds the cluster mean AoA in every branch, so callers can read it even
 				// for Uniform.
-				XPR_theta_Th[ClusterIndex,3] = ClusterInfo[0,ClusterIndex];
+				ClusterResult[ClusterIndex,3] = ClusterInfo[0,ClusterIndex];
                 switch (PASRx)
 				{
 					case PowerAngularSpectrum.Uniform:
@@ -68,8 +68,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 							// computed.
 							WeightFactor[ClusterIndex,i] = 1.0/nProbeNum;
 						}
-						XPR_theta_Th[ClusterIndex,0] = 0;
-						XPR_theta_Th[ClusterIndex,1] = 0;
+						ClusterResult[ClusterIndex,0] = 0;
+						ClusterResult[ClusterIndex,1] = 0;
 						
 						Complex tempb = new Complex(0,0);
 						for(int i=0; i<20; i++)
@@ -89,7 +89,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
 					
 						BeamCost = Complex.mag(tempC);
-						XPR_theta_Th[ClusterIndex,2] = BeamCost;
+						ClusterResult[ClusterIndex,2] = BeamCost;
 						break;
 					}
 						
@@ -97,14 +97,13 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 					{
 						double [] BnArr = {0.1, 0.04, 0.02, 0.01};
 						double curAoA = ClusterInfo[0,ClusterIndex];
-						double curReal = ClusterInfo[1,ClusterIndex];
+						double curSpread = ClusterInfo[1,ClusterIndex];
 						for(int i =0; i<nProbeNum; i++)
 						{
-							AoAs[i] = 1;
+							UpperWeight[i] = 1;
 							// The offset of each probe from the cluster mean, wrapped by
 							// AngleRefine; this feeds the first and second moments below.
-							double Temp360 = AngleRefine(ProbePosition[i] - curAoA);
-							d[i] = Temp360;
+							d[i] = AngleRefine(ProbePosition[i] - curAoA);
 						}
 						// Each cluster starts its own search, so results from earlier clusters
 						// never carry over.
@@ -115,34 +114,34 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 						for(int m=0; m<BnArr.Length; m++)
 						{
 							// Nested loops list the weights a to i on a grid bounded per probe by
-							// [Newp, AoAs]; the eighth weight is whatever remains, so the weights
+							// [LowerWeight, UpperWeight]; the eighth weight is whatever remains, so the weights
 							// always sum to 1.
-							for(double a=Newp[0]; a<=AoAs[0] + tol;)
+							for(double a=LowerWeight[0]; a<=UpperWeight[0] + tol;)
 							{
-								double uppa = Math.Min(1-a, AoAs[1]);
-								for(double b=Newp[1]; b<=uppa + tol;)
+								double uppa = Math.Min(1-a, UpperWeight[1]);
+								for(double b=LowerWeight[1]; b<=uppa + tol;)
 									{
-										double upb = Math.Min(1-a-b, AoAs[2]);
-										for(double c=Newp[2]; c<=upb + tol;)
+										double upb = Math.Min(1-a-b, UpperWeight[2]);
+										for(double c=LowerWeight[2]; c<=upb + tol;)
 										{
-											double upc = Math.Min(1-a-b-c, AoAs[3]);
-											for(double f=Newp[3]; f<=upc + tol;)
+											double upc = Math.Min(1-a-b-c, UpperWeight[3]);
+											for(double f=LowerWeight[3]; f<=upc + tol;)
 											{
-												double upf = Math.Min(1-a-b-c-f, AoAs[4]);
-												for(double g=Newp[4]; g<=upf + tol;)
+												double upf = Math.Min(1-a-b-c-f, UpperWeight[4]);
+												for(double g=LowerWeight[4]; g<=upf + tol;)
 												{
-													double upg = Math.Min(1-a-b-c-f-g, AoAs[5]);
-													for(double h =Newp[5]; h<=upg + tol;)
+													double upg = Math.Min(1-a-b-c-f-g, UpperWeight[5]);
+													for(double h =LowerWeight[5]; h<=upg + tol;)
 													{
-														double uph = Math.Min(1-a-b-c-f-g-h, AoAs[6]);
-														for(double i = Newp[6]; i<=uph+ tol; )
+														double uph = Math.Min(1-a-b-c-f-g-h, UpperWeight[6]);
+														for(double i = LowerWeight[6]; i<=uph+ tol; )
 														{
-															double tempTemp = 1-a-b-c-f-g-h-i;
-															double upk = Math.Min(1-a-b-c-f-g-h-i, AoAs[7]);
+															double LastWeight = 1-a-b-c-f-g-h-i;
+															double upk = Math.Min(1-a-b-c-f-g-h-i, UpperWeight[7]);
 															// Once the remainder falls below zero or above its
 															// cap, increasing i only lowers it further, so the
 															// innermost loop stops here.
-															if(tempTemp < 0-tol || tempTemp>(upk + tol)){ // avoid unecessary loop
+															if(LastWeight < 0-tol || LastWeight>(upk + tol)){ // avoid unecessary loop
 																break;
 															}
 															tempWeight[0] = a;
@@ -152,17 +151,17 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 															tempWeight[4] = g;
 															tempWeight[5] = h;
 															tempWeight[6] = i;
-															tempWeight[7] = tempTemp;
+															tempWeight[7] = LastWeight;
 															// Power-weighted mean offset, normalised by the
 															// target spread; a result of 0 means the weighted
 															// centroid lands on the cluster mean.
-															powCost = a*d[0] + b*d[1] + c*d[2] + f*d[3] + g*d[4] + h*d[5] + i*d[6] + tempTemp * d[7];
-															powCost = Math.Abs(powCost/curReal);
+															powCost = a*d[0] + b*d[1] + c*d[2] + f*d[3] + g*d[4] + h*d[5] + i*d[6] + LastWeight * d[7];
+															powCost = Math.Abs(powCost/curSpread);
 															// RMS angular spread of the weighted probes about
 															// the cluster mean, compared against the target
 															// spread as a relative error.
-															tempPowCost = Math.Sqrt(a*d[0]*d[0] + b*d[1]*d[1] + c*d[2]*d[2] + f*d[3]*d[3] + g*d[4]*d[4] + h*d[5]*d[5] + i*d[6]*d[6] + tempTemp*d[7]*d[7]);
-															SpreadCost = Math.Abs(tempPowCost - curReal) / curReal;
+															tempPowCost = Math.Sqrt(a*d[0]*d[0] + b*d[1]*d[1] + c*d[2]*d[2] + f*d[3]*d[3] + g*d[4]*d[4] + h*d[5]*d[5] + i*d[6]*d[6] + LastWeight*d[7]*d[7]);
+															SpreadCost = Math.Abs(tempPowCost - curSpread) / curSpread;
 															BeamCost = 0;
 															// The correlation error is the magnitude of the
 															// target minus the probe-synthesised spatial
@@ -173,7 +172,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 																Complex tempb = new Complex(0,0);
 																for(int ii=0; ii<20; ii++)
 																{
-																	double tempAoA = curAoA + aa + AngArray[ii]*curReal;
+																	double tempAoA = curAoA + aa + AngArray[ii]*curSpread;
 																	tempb = tempb + new Complex(0.05 * Math.Cos(2*Math.PI * BeamSpacing * Math.Sin(tempAoA*Math.PI/180)), -0.05 * Math.Sin(2*Math.PI * BeamSpacing * Math.Sin(tempAoA*Math.PI/180)) );
 																}
 																Complex tempn = new Complex(0,0);
@@ -197,7 +196,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 															{
 																for(int ii=0; ii<8; ii++)
 																{
-																	BestAoA[ii] = tempWeight[ii];
+																	BestWeight[ii] = tempWeight[ii];
 																}
 																MinCost = Cost;
 																BestFluctCost = BeamCost;
@@ -223,18 +222,18 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 								// The next pass searches within half a step around the current
 								// best, clamped to [0, 1]; probes past nProbeNum keep bounds of 0,
 								// so their weights stay 0.
-								AoAs[ii] = Math.Min(1, BestAoA[ii] + 0.5 *BnArr[m]);
-								Newp[ii] = Math.Max(0, BestAoA[ii] - 0.5 * BnArr[m]);
+								UpperWeight[ii] = Math.Min(1, BestWeight[ii] + 0.5 *BnArr[m]);
+								LowerWeight[ii] = Math.Max(0, BestWeight[ii] - 0.5 * BnArr[m]);
 							}
 						}
 
-						XPR_theta_Th[ClusterIndex,0] =BestPowCost;
-						XPR_theta_Th[ClusterIndex,1] =BestSpreadCost;
-						XPR_theta_Th[ClusterIndex,2] =BestFluctCost;
+						ClusterResult[ClusterIndex,0] =BestPowCost;
+						ClusterResult[ClusterIndex,1] =BestSpreadCost;
+						ClusterResult[ClusterIndex,2] =BestFluctCost;
 
 						for(int i=0; i<nProbeNum; i++)
 						{
-							WeightFactor[ClusterIndex,i] = BestAoA[i];
+							WeightFactor[ClusterIndex,i] = BestWeight[i];
 						}
 						break;
 					}
@@ -242,14 +241,14 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 					{
 							double [] BnArr = {0.1, 0.04, 0.02, 0.01};
 							double curAoA = ClusterInfo[0,ClusterIndex];
-							double curReal = ClusterInfo[1,ClusterIndex];
+							double curSpread = ClusterInfo[1,ClusterIndex];
 							// Generate 20 subclusters around the mean AoA
 							int nSubCluster = 20;
 							double [] SubClusterPos = new double[nSubCluster];
 							// Subclusters are spaced half the spread apart, so 20 of them cover
 							// plus or minus 5 spreads; for a spread of 10 degrees the step is 5
 							// degrees, up to plus or minus 50.
-							double tempRes = 10.0 * curReal / 20.0;
+							double tempRes = 10.0 * curSpread / 20.0;
 						 	for(int ss=1; ss<= nSubCluster/2; ss++)
 							{
 								// Index 9 holds mean - res and index 10 holds mean + res; no
@@ -260,13 +259,12 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 							double [] SinglePAS = new double[nSubCluster];
 							for(int i =0; i<nProbeNum; i++)
 							{
-								AoAs[i] = 1;
-								double Temp360 = AngleRefine(ProbePosition[i] - curAoA);
-								d[i] = Temp360;
+								UpperWeight[i] = 1;
+								d[i] = AngleRefine(ProbePosition[i] - curAoA);
 								dAbs[i] = Math.Abs(d[i]);
 							}
 							double tempAbs = 180;
-							int probepo = 0;
+							int nearestProbe = 0;
 
 							// Upper weight caps handed out from the nearest probe outward: the
 							// four closest get 0.5, the next two get 0.25, and the rest get 0,
@@ -280,13 +278,13 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 									if(dAbs[jj]<= tempAbs)
 									{
 										tempAbs = dAbs[jj];
-										probepo = jj;// find the min abs(d)
+										nearestProbe = jj;// find the min abs(d)
 									}
 								}
-								AoAs[probepo] = cornerPowerV[ii];
+								UpperWeight[nearestProbe] = cornerPowerV[ii];
 								// Marking a chosen probe as 360 away, farther than any probe can
 								// be, keeps it from being picked twice.
-								dAbs[probepo] = 360;
+								dAbs[nearestProbe] = 360;
 								tempAbs = 180;
 							}
 
@@ -295,29 +293,29 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
 							for(int m=0; m<BnArr.Length; m++)
 							{
-								for(double a=Newp[0]; a<=AoAs[0] + tol;)
+								for(double a=LowerWeight[0]; a<=UpperWeight[0] + tol;)
 								{
-									double uppa = Math.Min(1-a, AoAs[1]);
-									for(double b=Newp[1]; b<=uppa + tol;)
+									double uppa = Math.Min(1-a, UpperWeight[1]);
+									for(double b=LowerWeight[1]; b<=uppa + tol;)
 										{
-											double upb = Math.Min(1-a-b, AoAs[2]);
-											for(double c=Newp[2]; c<=upb + tol;)
+											double upb = Math.Min(1-a-b, UpperWeight[2]);
+											for(double c=LowerWeight[2]; c<=upb + tol;)
 											{
-												double upc = Math.Min(1-a-b-c, AoAs[3]);
-												for(double f=Newp[3]; f<=upc + tol;)
+												double upc = Math.Min(1-a-b-c, UpperWeight[3]);
+												for(double f=LowerWeight[3]; f<=upc + tol;)
 												{
-													double upf = Math.Min(1-a-b-c-f, AoAs[4]);
-													for(double g=Newp[4]; g<=upf + tol;)
+													double upf = Math.Min(1-a-b-c-f, UpperWeight[4]);
+													for(double g=LowerWeight[4]; g<=upf + tol;)
 													{
-														double upg = Math.Min(1-a-b-c-f-g, AoAs[5]);
-														for(double h =Newp[5]; h<=upg + tol;)
+														double upg = Math.Min(1-a-b-c-f-g, UpperWeight[5]);
+														for(double h =LowerWeight[5]; h<=upg + tol;)
 														{
-															double uph = Math.Min(1-a-b-c-f-g-h, AoAs[6]);
-															for(double i = Newp[6]; i<=uph+ tol; )
+															double uph = Math.Min(1-a-b-c-f-g-h, UpperWeight[6]);
+															for(double i = LowerWeight[6]; i<=uph+ tol; )
 															{
-																double tempTemp = 1-a-b-c-f-g-h-i;
-																double upk = Math.Min(1-a-b-c-f-g-h-i, AoAs[7]);
-																if(tempTemp < 0-tol || tempTemp>(upk + tol)){ // avoid unecessary loop
+																double LastWeight = 1-a-b-c-f-g-h-i;
+																double upk = Math.Min(1-a-b-c-f-g-h-i, UpperWeight[7]);
+																if(LastWeight < 0-tol || LastWeight>(upk + tol)){ // avoid unecessary loop
 																	break;
 																}
 																tempWeight[0] = a;
@@ -327,11 +325,11 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 																tempWeight[4] = g;
 																tempWeight[5] = h;
 																tempWeight[6] = i;
-																tempWeight[7] = tempTemp;
-																powCost = a*d[0] + b*d[1] + c*d[2] + f*d[3] + g*d[4] + h*d[5] + i*d[6] + tempTemp * d[7];
-																powCost = Math.Abs(powCost/curReal);
-																tempPowCost = Math.Sqrt(a*d[0]*d[0] + b*d[1]*d[1] + c*d[2]*d[2] + f*d[3]*d[3] + g*d[4]*d[4] + h*d[5]*d[5] + i*d[6]*d[6] + tempTemp*d[7]*d[7]);
-																SpreadCost = Math.Abs(tempPowCost - curReal) / curReal;
+																tempWeight[7] = LastWeight;
+																powCost = a*d[0] + b*d[1] + c*d[2] + f*d[3] + g*d[4] + h*d[5] + i*d[6] + LastWeight * d[7];
+																powCost = Math.Abs(powCost/curSpread);
+																tempPowCost = Math.Sqrt(a*d[0]*d[0] + b*d[1]*d[1] + c*d[2]*d[2] + f*d[3]*d[3] + g*d[4]*d[4] + h*d[5]*d[5] + i*d[6]*d[6] + LastWeight*d[7]*d[7]);
+																SpreadCost = Math.Abs(tempPowCost - curSpread) / curSpread;
 																BeamCost = 0;
 																for(double aa=0; aa<360; aa = aa + AngRes)
 																{
@@ -340,7 +338,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 																	// radians, and then normalised to unit total so that
 																	// it matches the unit-sum probe weights. The
 																	// subclusters are rotated by aa with the probes.
-																	PASCal(out SinglePAS, curReal, curAoA*Math.PI/180, PASRx, SubClusterPos, nSubCluster);
+																	PASCal(out SinglePAS, curSpread, curAoA*Math.PI/180, PASRx, SubClusterPos, nSubCluster);
 																	double TempSum = 0;
 																	for(int ii =0; ii<nSubCluster; ii++)
 																	{
@@ -374,7 +372,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 																{
 																	for(int ii=0; ii<8; ii++)
 																	{
-																		BestAoA[ii] = tempWeight[ii];
+																		BestWeight[ii] = tempWeight[ii];
 																	}
 																	MinCost = Cost;
 																	BestFluctCost = BeamCost;
@@ -398,19 +396,19 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
 								for(int ii=0; ii<nProbeNum; ii++)
 								{
-									AoAs[ii] = Math.Min(1, BestAoA[ii] + 0.5 *BnArr[m]);
-									Newp[ii] = Math.Max(0, BestAoA[ii] - 0.5 * BnArr[m]);
+									UpperWeight[ii] = Math.Min(1, BestWeight[ii] + 0.5 *BnArr[m]);
+									LowerWeight[ii] = Math.Max(0, BestWeight[ii] - 0.5 * BnArr[m]);
 								}
 
 							}
 
-							XPR_theta_Th[ClusterIndex,0] =BestPowCost;
-							XPR_theta_Th[ClusterIndex,1] =BestSpreadCost;
-							XPR_theta_Th[ClusterIndex,2] =BestFluctCost;
+							ClusterResult[ClusterIndex,0] =BestPowCost;
+							ClusterResult[ClusterIndex,1] =BestSpreadCost;
+							ClusterResult[ClusterIndex,2] =BestFluctCost;
 
 							for(int i=0; i<nProbeNum; i++)
 							{
-								WeightFactor[ClusterIndex,i] = BestAoA[i];
+								WeightFactor[ClusterIndex,i] = BestWeight[i];
 							}
 							break;
 					}
@@ -420,7 +418,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 				}
 			}
 
-			return XPR_theta_Th;
+			return ClusterResult;
 		}
 	}
 }
