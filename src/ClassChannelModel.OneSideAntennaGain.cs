@@ -9,36 +9,36 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
         {
             // The default of 1 is returned unchanged when neither rotation branch applies.
             double OneSideAntennaGain_linear=1; /* Linear One-side Antenna Gain*/
-            int Ant_TP;								//Type of Tx antenna pattern
-            int Ant_NumIntv;						//Type of Rx antenna pattern
+            int TxAntennaPattern;								//Type of Tx antenna pattern
+            int RxAntennaPattern;						//Type of Rx antenna pattern
 
             // Unknown fading models fall back to the None antenna patterns.
             switch (InputEmulator.Model)
             {
                     /*Judge the fading model*/
                 case ChannelFadingModel.MobileWiMax: //Mobile WiMax fading model
-                    Ant_TP = (int)InputEmulator.AntennaConfiguration.MobileWiMaxTxAntennaPattern; //Obtain the antenna type
-                    Ant_NumIntv = (int)InputEmulator.AntennaConfiguration.MobileWiMaxRxAntennaPattern;  
+                    TxAntennaPattern = (int)InputEmulator.AntennaConfiguration.MobileWiMaxTxAntennaPattern; //Obtain the antenna type
+                    RxAntennaPattern = (int)InputEmulator.AntennaConfiguration.MobileWiMaxRxAntennaPattern;  
                     break;
                 case ChannelFadingModel.LTE: //LTE fading model
-                    Ant_TP = (int)InputEmulator.AntennaConfiguration.LteTxAntennaPattern; //Obtain the antenna type
-                    Ant_NumIntv = (int)InputEmulator.AntennaConfiguration.LteRxAntennaPattern;  
+                    TxAntennaPattern = (int)InputEmulator.AntennaConfiguration.LteTxAntennaPattern; //Obtain the antenna type
+                    RxAntennaPattern = (int)InputEmulator.AntennaConfiguration.LteRxAntennaPattern;  
                     break;
                 case ChannelFadingModel.TGn: //TGn fading model
-                    Ant_TP = (int)InputEmulator.AntennaConfiguration.TgnTxAntennaPattern; //Obtain the antenna type
-                    Ant_NumIntv = (int)InputEmulator.AntennaConfiguration.TgnRxAntennaPattern;  
+                    TxAntennaPattern = (int)InputEmulator.AntennaConfiguration.TgnTxAntennaPattern; //Obtain the antenna type
+                    RxAntennaPattern = (int)InputEmulator.AntennaConfiguration.TgnRxAntennaPattern;  
                     break;
                 case ChannelFadingModel.None: //None fading model
-                    Ant_TP = (int)InputEmulator.AntennaConfiguration.NoneTxAntennaPattern; //Obtain the antenna type
-                    Ant_NumIntv = (int)InputEmulator.AntennaConfiguration.NoneRxAntennaPattern;  
+                    TxAntennaPattern = (int)InputEmulator.AntennaConfiguration.NoneTxAntennaPattern; //Obtain the antenna type
+                    RxAntennaPattern = (int)InputEmulator.AntennaConfiguration.NoneRxAntennaPattern;  
                     break;
                 case ChannelFadingModel.DVB: //DVB fading model
-                    Ant_TP = (int)InputEmulator.AntennaConfiguration.DvbTxAntennaPattern; //Obtain the antenna type
-                    Ant_NumIntv = (int)InputEmulator.AntennaConfiguration.DvbRxAntennaPattern;  
+                    TxAntennaPattern = (int)InputEmulator.AntennaConfiguration.DvbTxAntennaPattern; //Obtain the antenna type
+                    RxAntennaPattern = (int)InputEmulator.AntennaConfiguration.DvbRxAntennaPattern;  
                     break;
                 default:
-                    Ant_TP = (int)InputEmulator.AntennaConfiguration.NoneTxAntennaPattern; //Obtain the antenna type
-                    Ant_NumIntv = (int)InputEmulator.AntennaConfiguration.NoneRxAntennaPattern;  
+                    TxAntennaPattern = (int)InputEmulator.AntennaConfiguration.NoneTxAntennaPattern; //Obtain the antenna type
+                    RxAntennaPattern = (int)InputEmulator.AntennaConfiguration.NoneRxAntennaPattern;  
                     break;
             }
 
@@ -47,7 +47,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             // are the ones being averaged. In every other case the method returns the initial 1,
             // which is 0 dB.
             if (InputEmulator.AntennaConfiguration.AntRotationMode == MIMOOTAAntennaRotationMode.RxRotation
-                && InputEmulator.CorrelationSource == CorrelationSource.FromCustomAntennaSetup && Ant_TP != 4 /*antenna type OMNI*/)    //For Rx antenna rotation only
+                && InputEmulator.CorrelationSource == CorrelationSource.FromCustomAntennaSetup && TxAntennaPattern != 4 /*antenna type OMNI*/)    //For Rx antenna rotation only
             {
                 int NumberofTx = InputEmulator.NumberofTx;
 
@@ -100,7 +100,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                 Complex[,] Polar_MatchRx = new Complex[NumberofTx, 2];        //Match item of Antenna Polarization
                 double[] LOSArgRx = new double[NumberofTx];
 
-                switch (Ant_TP)    //Obtain the Space Antenna Pattern of each element along AoD
+                switch (TxAntennaPattern)    //Obtain the Space Antenna Pattern of each element along AoD
                 {
                     case 0:   //Isotropic Antenna
                         for (int u = 0; u < NumberofTx; u++)
@@ -294,7 +294,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         // A custom pattern with a phase center already carries its own element
                         // phase. The geometric array phase is therefore zeroed so it is not
                         // applied twice.
-                        if (Ant_TP == 3 && InputEmulator.AntennaConfiguration.TxPhaseCenterFlag == true) //Antenna type is Custom and Phase Center is enabled
+                        if (TxAntennaPattern == 3 && InputEmulator.AntennaConfiguration.TxPhaseCenterFlag == true) //Antenna type is Custom and Phase Center is enabled
                         {
                             for (int u = 0; u < NumberofAoD; u++)
                             {
@@ -465,7 +465,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             // elements, AoA grid, PASRx and RxPhaseCenterFlag are used. This branch can still
             // overwrite the result if its condition also holds.
             if (InputEmulator.AntennaConfiguration.AntRotationMode == MIMOOTAAntennaRotationMode.TxRotation
-                && InputEmulator.CorrelationSource == CorrelationSource.FromCustomAntennaSetup && Ant_NumIntv != 4 /*antenna type OMNI*/)    //For Tx antenna rotation only
+                && InputEmulator.CorrelationSource == CorrelationSource.FromCustomAntennaSetup && RxAntennaPattern != 4 /*antenna type OMNI*/)    //For Tx antenna rotation only
             {
                 int NumberofRx = InputEmulator.NumberofRx;
                 int NumberofPaths = InputEmulator.Channels[0, 0].Paths.Length;
@@ -509,7 +509,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                 Complex[,] Polar_MatchRx = new Complex[NumberofRx, 2];        //Match item of Antenna Polarization
                 double[] LOSArgRx = new double[NumberofRx];
 
-                switch (Ant_NumIntv)    //Obtain the Space Antenna Pattern of each element along AoA
+                switch (RxAntennaPattern)    //Obtain the Space Antenna Pattern of each element along AoA
                 {
                     case 0:   //Isotropic Antenna
                         for (int u = 0; u < NumberofRx; u++)
@@ -679,7 +679,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         double[] ArraySteps = new double[NumberofAoA];        //Array steps vector
 
                         // Custom Rx patterns with a phase center get no extra geometric phase.
-                        if (Ant_NumIntv == 3 && InputEmulator.AntennaConfiguration.RxPhaseCenterFlag == true) //Antenna type is Custom and Phase Center is enabled
+                        if (RxAntennaPattern == 3 && InputEmulator.AntennaConfiguration.RxPhaseCenterFlag == true) //Antenna type is Custom and Phase Center is enabled
                         {
                             for (int u = 0; u < NumberofAoA; u++)
                             {
