@@ -166,11 +166,11 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             {
                 MIMOCorrelationCoefficients[ii] = new Complex[iSubChannelNum, iSubChannelNum];
             }
-            double[,] rhoMaxRemoveRow, rhoMaxRemoveRow_2;
-            double[,,] rhoMaxSearchNum;
+            double[,] LOSPowerImbalance, NLOSPowerImbalance;
+            double[,,] PhaseShift;
             double[] ChannelGain = new double[iSubChannelNum];
-            rhoMaxRemoveRow = new double[iPathNum, iSubChannelNum];
-            rhoMaxRemoveRow_2 = new double[iPathNum, iSubChannelNum];
+            LOSPowerImbalance = new double[iPathNum, iSubChannelNum];
+            NLOSPowerImbalance = new double[iPathNum, iSubChannelNum];
             double MIMOPowerGain, SingleAntennaPowerGain, MIMOPowerGain_Max, MIMOPowerGain_Min, MIMOPowerGain_RefrencePosition;
             // The search results are indexed as [subchannel, path, rotation step], where
             // subchannel = Rx + Tx * iRxAntNum.
@@ -181,16 +181,16 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             // used instead.
             if (bCorrelated)
             {
-                MIMOCorrelationCoefficients = this.NLOSCorrelationCalculation(InputEmulator_Copy, out rhoMaxRemoveRow_2);
-                rhoMaxRemoveRow = LOSPowerImbalanceCalculation(InputEmulator_Copy, out rhoMaxSearchNum);
+                MIMOCorrelationCoefficients = this.NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out PhaseShift);
             }
             else
             {
                 //The correlation coefficients will be set by outside, if the antenna elements pattern is set to "Uncorrelated".
-                MIMOCorrelationCoefficients = this.UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out rhoMaxRemoveRow_2);
-                rhoMaxRemoveRow = this.UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out rhoMaxSearchNum);
+                MIMOCorrelationCoefficients = this.UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                LOSPowerImbalance = this.UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out PhaseShift);
             }
-            MIMOPowerGain = this.MIMOAntennaGainCalculation(InputEmulator_Copy, rhoMaxRemoveRow_2, rhoMaxRemoveRow, out ChannelGain);
+            MIMOPowerGain = this.MIMOAntennaGainCalculation(InputEmulator_Copy, NLOSPowerImbalance, LOSPowerImbalance, out ChannelGain);
             SingleAntennaPowerGain = this.OneSideAntennaGainCalculation(InputEmulator_Copy);
             // Gains are reported relative to a single antenna. A SingleAntennaPowerGain of zero
             // gives infinite or NaN results under double division.
@@ -244,22 +244,22 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             {
                                 if (FlagofEqual == false)
                                     break;
-                                kk_TxAnt = ii_MIMOChannel / iTxAntNum;
-                                kk_RxAnt = ii_MIMOChannel - kk_TxAnt * iTxAntNum;
-                                jj_TxAnt = jj_MIMOChannel / iTxAntNum;
-                                jj_RxAnt = jj_MIMOChannel - jj_TxAnt * iTxAntNum;
-                                FlagofEqual = FlagofEqual && InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].PathEnable;
-                                FlagofEqual = FlagofEqual && InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].PathEnable;
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].FadingType == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].FadingType);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].RayleighGenerationMethod == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].RayleighGenerationMethod);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].Delay == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].Delay);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].VehicleSpeed == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].VehicleSpeed);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].DopplerFrequency == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].DopplerFrequency);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].AverageAoA == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].AverageAoA);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].AverageAoD == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].AverageAoD);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].UseLogNormal == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].UseLogNormal);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].StandardDeviation == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].StandardDeviation);
-                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_TxAnt, kk_RxAnt].Paths[ii_path].DecorrelationLength == InputEmulator_Copy.Channels[jj_TxAnt, jj_RxAnt].Paths[ii_path].DecorrelationLength);
+                                kk_RxAnt = ii_MIMOChannel / iTxAntNum;
+                                kk_TxAnt = ii_MIMOChannel - kk_RxAnt * iTxAntNum;
+                                jj_RxAnt = jj_MIMOChannel / iTxAntNum;
+                                jj_TxAnt = jj_MIMOChannel - jj_RxAnt * iTxAntNum;
+                                FlagofEqual = FlagofEqual && InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].PathEnable;
+                                FlagofEqual = FlagofEqual && InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].PathEnable;
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].FadingType == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].FadingType);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].RayleighGenerationMethod == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].RayleighGenerationMethod);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].Delay == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].Delay);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].VehicleSpeed == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].VehicleSpeed);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].DopplerFrequency == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].DopplerFrequency);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].AverageAoA == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].AverageAoA);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].AverageAoD == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].AverageAoD);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].UseLogNormal == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].UseLogNormal);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].StandardDeviation == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].StandardDeviation);
+                                FlagofEqual = FlagofEqual && (InputEmulator_Copy.Channels[kk_RxAnt, kk_TxAnt].Paths[ii_path].DecorrelationLength == InputEmulator_Copy.Channels[jj_RxAnt, jj_TxAnt].Paths[ii_path].DecorrelationLength);
                             }
                         }
 
@@ -324,8 +324,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         }
                         // The power imbalance arrays use the same Tx-major flattening as
                         // ChannelGain: index Rx + Tx * iRxAntNum.
-                        OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].NLOSPowerImbalance = rhoMaxRemoveRow_2[ii_path,ii_RxAnt + ii_TxAnt*iRxAntNum] ;
-                        OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].LOSPowerImbalance = rhoMaxRemoveRow[ii_path,ii_RxAnt + ii_TxAnt*iRxAntNum];
+                        OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].NLOSPowerImbalance = NLOSPowerImbalance[ii_path,ii_RxAnt + ii_TxAnt*iRxAntNum] ;
+                        OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].LOSPowerImbalance = LOSPowerImbalance[ii_path,ii_RxAnt + ii_TxAnt*iRxAntNum];
                         // The search arrays are always allocated with AntennaRotationSearchNum
                         // entries, whether or not the search ran, so their length does not depend
                         // on the search setting.
@@ -349,9 +349,9 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                 OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].LOSPowerImbalanceSearch[ii_MIMOChannel] = 1.0;
                             }
                         }
-                        // rhoMaxSearchNum is indexed [path, Rx, Tx] directly, unlike the flattened
+                        // PhaseShift is indexed [path, Rx, Tx] directly, unlike the flattened
                         // imbalance arrays.
-                        OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].PhaseShift = rhoMaxSearchNum[ii_path, ii_RxAnt, ii_TxAnt];
+                        OutputEmulator.Channels[ii_RxAnt, ii_TxAnt].Paths[ii_path].PhaseShift = PhaseShift[ii_path, ii_RxAnt, ii_TxAnt];
                     }
                 }
             }
