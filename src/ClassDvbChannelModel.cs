@@ -506,8 +506,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             double[,] NLOSPowerImbalance, LOSPowerImbalance;
             double[,,] phaseshiftRx;
             double[] AntennaGain = new double[RxTxmimonumber];
-            LOSPowerImbalance = new double[maxpathnumber, RxTxmimonumber];
             NLOSPowerImbalance = new double[maxpathnumber, RxTxmimonumber];
+            LOSPowerImbalance = new double[maxpathnumber, RxTxmimonumber];
 
             double mimogain;
             // AntennaRotationSearchNum sizes the rotation arrays here and the per-path search
@@ -522,20 +522,20 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             {
                 // Both helpers replace the arrays allocated above, so their sizes come from the
                 // helpers and not from the allocations here.
-                LargeMimoCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out LOSPowerImbalance);
-                NLOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out phaseshiftRx);
+                LargeMimoCorrelation = NLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                LOSPowerImbalance = LOSPowerImbalanceCalculation(InputEmulator_Copy, out phaseshiftRx);
 
             }
             else
             {
-                LargeMimoCorrelation = UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out LOSPowerImbalance);
-                NLOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out phaseshiftRx);
+                LargeMimoCorrelation = UncorrelatedNLOSCorrelationCalculation(InputEmulator_Copy, out NLOSPowerImbalance);
+                LOSPowerImbalance = UncorrelatedLOSPowerImbalanceCalculation(InputEmulator_Copy, out phaseshiftRx);
 
             }
             #endregion
             // The MIMO gain is scaled by the one-sided antenna gain below. A one-sided gain of 0
             // turns every reported gain figure into infinity or NaN.
-            mimogain = MIMOAntennaGainCalculation(InputEmulator_Copy, LOSPowerImbalance, NLOSPowerImbalance, out AntennaGain);
+            mimogain = MIMOAntennaGainCalculation(InputEmulator_Copy, NLOSPowerImbalance, LOSPowerImbalance, out AntennaGain);
             #region "Search MIMO Gain"
             double antennagain, maxAntennaGain, minAntennaGain, referenceAntennaGain;
             antennagain = OneSideAntennaGainCalculation(InputEmulator_Copy);
@@ -689,8 +689,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         // + pn·iRxNumber. For example, with 2 Rx antennas, channel [1, 1] reads
                         // column 3. This order differs from the Tx-fastest order used for the
                         // correlation pairs above.
-                        OutputEmulator.Channels[bm, pn].Paths[nn].NLOSPowerImbalance = LOSPowerImbalance[nn, ((bm + pn * iRxNumber))];
-                        OutputEmulator.Channels[bm, pn].Paths[nn].LOSPowerImbalance = NLOSPowerImbalance[nn, (bm + pn * iRxNumber)];
+                        OutputEmulator.Channels[bm, pn].Paths[nn].NLOSPowerImbalance = NLOSPowerImbalance[nn, ((bm + pn * iRxNumber))];
+                        OutputEmulator.Channels[bm, pn].Paths[nn].LOSPowerImbalance = LOSPowerImbalance[nn, (bm + pn * iRxNumber)];
                         OutputEmulator.Channels[bm, pn].Paths[nn].NLOSPowerImbalanceSearch = new double[InputEmulator_Copy.AntennaConfiguration.AntennaRotationSearchNum];
                         OutputEmulator.Channels[bm, pn].Paths[nn].LOSPowerImbalanceSearch = new double[InputEmulator_Copy.AntennaConfiguration.AntennaRotationSearchNum];
                         if (InputEmulator_Copy.AntennaConfiguration.MIMOAntennaGainSearch)
