@@ -292,7 +292,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 
 
 
-             bool isAllUncorrelatedPath;
+             bool SameParameterFlag;
              int tx1, rx1;
              int rxIndex1, txIndex1, rxIndex2, txIndex2;
              Complex[][,] NLOSCorrelationMatrix = new Complex[nPathNumber][,];
@@ -377,13 +377,13 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         // The flag starts true and stays true only if every pair of channels
                         // agrees on enable state and on every fading setting for path p; one
                         // mismatch falls back to an identity correlation matrix.
-                        isAllUncorrelatedPath = true;
+                        SameParameterFlag = true;
                       
-                        for (int s = 0; s < nAntenna && isAllUncorrelatedPath; s++)
+                        for (int s = 0; s < nAntenna && SameParameterFlag; s++)
                         {
                             // Starting r at s checks each unordered pair once, including s with
                             // itself, so a disabled path in any channel clears the flag.
-                            for (int r = s; r < nAntenna && isAllUncorrelatedPath; r++)
+                            for (int r = s; r < nAntenna && SameParameterFlag; r++)
                            {
                              // This pair decode treats the flat antenna index as Rx-major (s = rx
                              // * nTx + tx), unlike the Tx-major index used for gains and
@@ -394,18 +394,18 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                              rxIndex2 = r / nTx;
                              txIndex2 = r - rxIndex2 * nTx;
 
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].PathEnable;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].PathEnable; 
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].FadingType == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].FadingType;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].RayleighGenerationMethod == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].RayleighGenerationMethod;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].Delay == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].Delay;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].VehicleSpeed == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].VehicleSpeed;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].DopplerFrequency == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].DopplerFrequency;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].AverageAoA == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].AverageAoA;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].AverageAoD == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].AverageAoD;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].UseLogNormal == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].UseLogNormal;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].StandardDeviation == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].StandardDeviation;
-                              isAllUncorrelatedPath = isAllUncorrelatedPath && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].DecorrelationLength == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].DecorrelationLength;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].PathEnable;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].PathEnable; 
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].FadingType == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].FadingType;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].RayleighGenerationMethod == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].RayleighGenerationMethod;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].Delay == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].Delay;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].VehicleSpeed == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].VehicleSpeed;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].DopplerFrequency == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].DopplerFrequency;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].AverageAoA == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].AverageAoA;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].AverageAoD == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].AverageAoD;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].UseLogNormal == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].UseLogNormal;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].StandardDeviation == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].StandardDeviation;
+                              SameParameterFlag = SameParameterFlag && this.InputEmulator_Copy.Channels[rxIndex1, txIndex1].Paths[p].DecorrelationLength == InputEmulator_Copy.Channels[rxIndex2, txIndex2].Paths[p].DecorrelationLength;
 
                             }
                         }
@@ -478,7 +478,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                                 // Normalises the covariance to a correlation coefficient, c[k,l] /
                                 // sqrt(c[k,k]) / sqrt(c[l,l]); the diagonal becomes 1, and a zero
                                 // diagonal entry gives a non-finite result.
-                                if(isAllUncorrelatedPath)
+                                if(SameParameterFlag)
                                 OutputEmulator.Channels[rx1, tx1].Paths[p].CorrelationCoefficients[k, l] = NLOSCorrelationMatrix[p][k, l] / Complex.Sqrt(NLOSCorrelationMatrix[p][k, k]) / Complex.Sqrt(NLOSCorrelationMatrix[p][l, l]);
                                 else
                                 {
