@@ -618,7 +618,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             int N_channel = numRx * N_tx;
             ChannelPowerGain = new double[N_channel];
 
-            double[] path_loss, LOSPowerImbalance_1;
+            double[] path_loss, PathPowerLinear;
             double Rician_Factor;
             double[] AntennaGainImbalance = new double[N_channel];
 
@@ -629,7 +629,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             }
 
             path_loss = new double[N_paths_l];
-            LOSPowerImbalance_1 = new double[N_paths_l];
+            PathPowerLinear = new double[N_paths_l];
 
             double sum_loss = 0;
             int i_path;
@@ -639,8 +639,8 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                 // Path loss in dB is turned into linear power. For losses of 0 and -3 dB, the
                 // values are 1 and 0.501. The step below normalizes them to about 0.666 and 0.334,
                 // which sum to 1.
-                LOSPowerImbalance_1[i_path] = Math.Pow(10, path_loss[i_path] / 10.0);
-                sum_loss = sum_loss + LOSPowerImbalance_1[i_path];
+                PathPowerLinear[i_path] = Math.Pow(10, path_loss[i_path] / 10.0);
+                sum_loss = sum_loss + PathPowerLinear[i_path];
 
             }
 
@@ -648,7 +648,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
             int k;
             for (k = 0; k < N_paths_l; k++)
             {
-                LOSPowerImbalance_1[k] = LOSPowerImbalance_1[k] / sum_loss;
+                PathPowerLinear[k] = PathPowerLinear[k] / sum_loss;
             }
 
 
@@ -663,14 +663,14 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                     // imbalance matrices passed in, so the link is [i_path % numRx, i_path / numRx].
                     if (InputEmulator_Copy.Channels[i_path % numRx, i_path / numRx].Paths[k].FadingType != FadingType.Rician)
                     {
-                        AntennaGainImbalance[i_path] = NLOSPowerImbalance[k, i_path] * LOSPowerImbalance_1[k] + AntennaGainImbalance[i_path];
+                        AntennaGainImbalance[i_path] = NLOSPowerImbalance[k, i_path] * PathPowerLinear[k] + AntennaGainImbalance[i_path];
                     }
                     else
                     {
                         // The Rician factor in dB becomes linear K. Power is then shared as
                         // 1/(K+1) NLOS and K/(K+1) LOS. For K = 10 dB, that is 1/11 and 10/11.
                         Rician_Factor = Math.Pow(10, InputEmulator_Copy.Channels[i_path % numRx, i_path / numRx].Paths[k].RicianFactor / 10);
-                        AntennaGainImbalance[i_path] = AntennaGainImbalance[i_path] + 1 / (Rician_Factor + 1) * NLOSPowerImbalance[k, i_path] * LOSPowerImbalance_1[k] + Rician_Factor / (1 + Rician_Factor) * LOSPowerImbalance[k, i_path] * LOSPowerImbalance_1[k];
+                        AntennaGainImbalance[i_path] = AntennaGainImbalance[i_path] + 1 / (Rician_Factor + 1) * NLOSPowerImbalance[k, i_path] * PathPowerLinear[k] + Rician_Factor / (1 + Rician_Factor) * LOSPowerImbalance[k, i_path] * PathPowerLinear[k];
 
                     }
 
