@@ -35,7 +35,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             // Each model call reassigns csErrorMessage, so after the loop it holds
                             // only the result of the last emulator that matched a case. Earlier
                             // messages are lost.
-                            csChannelModel.ModelPreDefineParaLoad(ref csInputInterface.Emulators[i], out csErrorMessage); ;
+                            csChannelModel.ModelPreDefineParaLoad(ref csInputInterface.Emulators[i], out csErrorMessage);
                             break;
                         }
                     case ChannelFadingModel.MobileWiMax:
@@ -43,12 +43,12 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                         ClassWiMaxChannelModel csWiMaxChannelModel = new ClassWiMaxChannelModel();
                         // The array element is passed by ref so the loaded preset values land back
                         // in the caller's emulator slot.
-                        csWiMaxChannelModel.ModelPreDefineParaLoad(ref csInputInterface.Emulators[i], out csErrorMessage); ;
+                        csWiMaxChannelModel.ModelPreDefineParaLoad(ref csInputInterface.Emulators[i], out csErrorMessage);
                         break;
                     case ChannelFadingModel.TGn:
                         System.Console.WriteLine("Channel Model is: TGn");
                         ClassTGnChannelModel csTgnChannelModel = new ClassTGnChannelModel();
-                        csTgnChannelModel.ModelPreDefineParaLoad(ref csInputInterface.Emulators[i], out csErrorMessage); ;
+                        csTgnChannelModel.ModelPreDefineParaLoad(ref csInputInterface.Emulators[i], out csErrorMessage);
                         break;
 
                     case ChannelFadingModel.DVB:
@@ -99,7 +99,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
                             csMultiProbeOTAModel = new MultiProbeOTAModel();
                             // As in the non-OTA loader, only the last matching emulator's error
                             // message survives the loop.
-                            csMultiProbeOTAModel.ModelPreDefineParaLoad(ref csInputInterface.MIMOOTAEmulators[i], out csErrorMessage); ;
+                            csMultiProbeOTAModel.ModelPreDefineParaLoad(ref csInputInterface.MIMOOTAEmulators[i], out csErrorMessage);
                             break;
                         }
                     // Any model other than MultiProbeOTA in the OTA list is skipped without
