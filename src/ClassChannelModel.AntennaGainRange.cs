@@ -1,5 +1,4 @@
 using System;
-using Agilent.WelvoTix.Apps.Fading.MimoChannelModel;
 
 
 

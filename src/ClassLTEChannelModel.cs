@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 {
     public partial class ClassLTEChannelModel : ClassChannelModel

@@ -1,6 +1,4 @@
-using Agilent;
 using System;
-using System.Xml.Schema;
 
 namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
 {
