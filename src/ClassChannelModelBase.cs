@@ -675,7 +675,7 @@ namespace Agilent.WelvoTix.Apps.Fading.MimoChannelModel
         public static bool Jacobi(double[,] a, int n, double[] d, double[,] v, out int nrot)
         {
             int i, j, p, q;
-            double g, h, t0, t1, t2, tau, thresh, c, s;
+            double g, h, t0, t1, tau, thresh, c, s;
 
             // All arrays are indexed 1..n, so a and v must be at least (n+1)×(n+1) and d at least
             // n+1; row and column 0 are never read. b keeps the diagonal as it was at the start of
