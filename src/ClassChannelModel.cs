@@ -269,8 +269,8 @@ public partial class ClassChannelModel
             }
         }
 
-        int m_ums_AS_Tx = InputEmulator.Channels.GetLength(1);
-        int m_bs_AS_Rx = InputEmulator.Channels.GetLength(0);
+        int N_tx = InputEmulator.Channels.GetLength(1);
+        int N_rx = InputEmulator.Channels.GetLength(0);
         // Path count is read from channel [0,0], and all later per-path data is indexed by it.
         int m_iPathNum = InputEmulator.Channels[0, 0].Paths.Length;
 
@@ -303,13 +303,13 @@ public partial class ClassChannelModel
 
         for (int iPathi = 0; iPathi < m_iPathNum; iPathi++)
         {
-            dAntennaCorrelationCoef_temp[iPathi] = new Complex[m_ums_AS_Tx * m_bs_AS_Rx, m_ums_AS_Tx * m_bs_AS_Rx];
+            dAntennaCorrelationCoef_temp[iPathi] = new Complex[N_tx * N_rx, N_tx * N_rx];
         }
 
         for (int iPathi = 0; iPathi < m_iPathNum; iPathi++)
         {
-            for (int iRow = 0; iRow < m_ums_AS_Tx * m_bs_AS_Rx; iRow++)
-                for (int iCol = 0; iCol < m_ums_AS_Tx * m_bs_AS_Rx; iCol++)
+            for (int iRow = 0; iRow < N_tx * N_rx; iRow++)
+                for (int iCol = 0; iCol < N_tx * N_rx; iCol++)
                 {
                     dAntennaCorrelationCoef_temp[iPathi][iRow, iCol] = new Complex(0, 0);
                 }
@@ -370,9 +370,9 @@ public partial class ClassChannelModel
                 // Index 0 holds the cos(polarization) component and index 1 the sin component. A
                 // 0° antenna has only index 0 set; a 90° antenna has only index 1 set. The omni
                 // pattern has the same value at every angle.
-                hTxAntenna = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                hTxAntenna_conj = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                for (int u = 0; u < m_ums_AS_Tx; u++)
+                hTxAntenna = new Complex[N_tx, m_iTxAngleNum, 2];
+                hTxAntenna_conj = new Complex[N_tx, m_iTxAngleNum, 2];
+                for (int u = 0; u < N_tx; u++)
                 {
                     for (int m = 0; m < m_iTxAngleNum; m++)
                     {
@@ -391,9 +391,9 @@ public partial class ClassChannelModel
                 {
                     Phi_TX_AngleSet[m] = -180 + m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle;
                 }
-                hTxAntenna = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                hTxAntenna_conj = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                for (int u = 0; u < m_ums_AS_Tx; u++)
+                hTxAntenna = new Complex[N_tx, m_iTxAngleNum, 2];
+                hTxAntenna_conj = new Complex[N_tx, m_iTxAngleNum, 2];
+                for (int u = 0; u < N_tx; u++)
                 {
                     for (int m = 0; m < m_iTxAngleNum; m++)
                     {
@@ -412,9 +412,9 @@ public partial class ClassChannelModel
                 {
                     Phi_TX_AngleSet[m] = -180 + m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle;
                 }
-                hTxAntenna = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                hTxAntenna_conj = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                for (int u = 0; u < m_ums_AS_Tx; u++)
+                hTxAntenna = new Complex[N_tx, m_iTxAngleNum, 2];
+                hTxAntenna_conj = new Complex[N_tx, m_iTxAngleNum, 2];
+                for (int u = 0; u < N_tx; u++)
                 {
                     for (int m = 0; m < m_iTxAngleNum; m++)
                     {
@@ -434,9 +434,9 @@ public partial class ClassChannelModel
                 {
                     Phi_TX_AngleSet[m] = m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle - 180;
                 }
-                hTxAntenna = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                hTxAntenna_conj = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                for (int u = 0; u < m_ums_AS_Tx; u++)
+                hTxAntenna = new Complex[N_tx, m_iTxAngleNum, 2];
+                hTxAntenna_conj = new Complex[N_tx, m_iTxAngleNum, 2];
+                for (int u = 0; u < N_tx; u++)
                 {
                     for (int m = 0; m < m_iTxAngleNum; m++)
                     {
@@ -454,8 +454,8 @@ public partial class ClassChannelModel
             // nothing to the correlation.
             default:
                 Phi_TX_AngleSet = new double[m_iTxAngleNum];
-                hTxAntenna = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
-                hTxAntenna_conj = new Complex[m_ums_AS_Tx, m_iTxAngleNum, 2];
+                hTxAntenna = new Complex[N_tx, m_iTxAngleNum, 2];
+                hTxAntenna_conj = new Complex[N_tx, m_iTxAngleNum, 2];
                 break;
 
         }
@@ -475,9 +475,9 @@ public partial class ClassChannelModel
                 {
                     Phi_RX_AngleSet[m] = -180 + m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle;
                 }
-                hRxAntenna = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                hRxAntenna_conj = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                for (int s = 0; s < m_bs_AS_Rx; s++)
+                hRxAntenna = new Complex[N_rx, m_iRxAngleNum, 2];
+                hRxAntenna_conj = new Complex[N_rx, m_iRxAngleNum, 2];
+                for (int s = 0; s < N_rx; s++)
                 {
                     for (int m = 0; m < m_iRxAngleNum; m++)
                     {
@@ -494,9 +494,9 @@ public partial class ClassChannelModel
                 {
                     Phi_RX_AngleSet[m] = -180 + m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle;
                 }
-                hRxAntenna = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                hRxAntenna_conj = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                for (int s = 0; s < m_bs_AS_Rx; s++)
+                hRxAntenna = new Complex[N_rx, m_iRxAngleNum, 2];
+                hRxAntenna_conj = new Complex[N_rx, m_iRxAngleNum, 2];
+                for (int s = 0; s < N_rx; s++)
                 {
                     for (int m = 0; m < m_iRxAngleNum; m++)
                     {
@@ -515,9 +515,9 @@ public partial class ClassChannelModel
                 {
                     Phi_RX_AngleSet[m] = -180 + m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle;
                 }
-                hRxAntenna = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                hRxAntenna_conj = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                for (int s = 0; s < m_bs_AS_Rx; s++)
+                hRxAntenna = new Complex[N_rx, m_iRxAngleNum, 2];
+                hRxAntenna_conj = new Complex[N_rx, m_iRxAngleNum, 2];
+                for (int s = 0; s < N_rx; s++)
                 {
                     for (int m = 0; m < m_iRxAngleNum; m++)
                     {
@@ -537,9 +537,9 @@ public partial class ClassChannelModel
                 {
                     Phi_RX_AngleSet[m] = m * InputEmulator.AntennaConfiguration.AntennaPatternIntervalAngle - 180;
                 }
-                hRxAntenna = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                hRxAntenna_conj = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                for (int s = 0; s < m_bs_AS_Rx; s++)
+                hRxAntenna = new Complex[N_rx, m_iRxAngleNum, 2];
+                hRxAntenna_conj = new Complex[N_rx, m_iRxAngleNum, 2];
+                for (int s = 0; s < N_rx; s++)
                 {
                     for (int m = 0; m < m_iRxAngleNum; m++)
                     {
@@ -552,8 +552,8 @@ public partial class ClassChannelModel
                 break;
             default:
                 Phi_RX_AngleSet = new double[m_iRxAngleNum];
-                hRxAntenna = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
-                hRxAntenna_conj = new Complex[m_bs_AS_Rx, m_iRxAngleNum, 2];
+                hRxAntenna = new Complex[N_rx, m_iRxAngleNum, 2];
+                hRxAntenna_conj = new Complex[N_rx, m_iRxAngleNum, 2];
                 break;
         }
 
@@ -614,17 +614,17 @@ public partial class ClassChannelModel
 
         // Only the upper triangle, n >= m, is computed; the lower triangle is filled with
         // conjugates, which keeps each matrix Hermitian.
-        for (int m = 0; m < m_ums_AS_Tx * m_bs_AS_Rx; m++)
+        for (int m = 0; m < N_tx * N_rx; m++)
         {
-            for (int n = m; n < m_ums_AS_Tx * m_bs_AS_Rx; n++)
+            for (int n = m; n < N_tx * N_rx; n++)
             {
 
                 // Flat index m = u*NRx + s. With NRx = 2, m = 3 gives Tx antenna u = 1 and Rx
                 // antenna s = 1.
-                int uIn = m / m_bs_AS_Rx;
-                int sIn = m - uIn * m_bs_AS_Rx;
-                int uOu = n / m_bs_AS_Rx;
-                int sOu = n - uOu * m_bs_AS_Rx;
+                int uIn = m / N_rx;
+                int sIn = m - uIn * N_rx;
+                int uOu = n / N_rx;
+                int sOu = n - uOu * N_rx;
 
                 // A custom pattern with its phase-centre flag set already carries the position
                 // phase, so the spacing term is zeroed to avoid applying it twice.
@@ -747,10 +747,10 @@ public partial class ClassChannelModel
             }
         }
 
-        NLOSPowerImbalance = new double[m_iPathNum, m_ums_AS_Tx * m_bs_AS_Rx];
+        NLOSPowerImbalance = new double[m_iPathNum, N_tx * N_rx];
         for (int iPathi = 0; iPathi < m_iPathNum; iPathi++)
         {
-            for (int m = 0; m < m_ums_AS_Tx * m_bs_AS_Rx; m++)
+            for (int m = 0; m < N_tx * N_rx; m++)
             {
                 // Power imbalance is the magnitude of each diagonal entry: the relative power seen
                 // by that Tx-Rx pair on that path.
